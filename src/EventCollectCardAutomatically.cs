@@ -1,0 +1,9 @@
+namespace TalsaTo {
+    /// <summary>
+    /// Payload-free signal. Acquire it, notify with it, then release it.
+    /// </summary>
+    public class EventCollectCardAutomatically : EventWithouParameters<EventCollectCardAutomatically> {
+        public EventCollectCardAutomatically() : base() {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TalsaTo {
+    /// <summary>
+    /// A foundation slot; its list is chosen by its position in FoundationsHandler.
+    /// </summary>
+    public class FourthFoundationHandler : FoundationsHandler {
+        public FourthFoundationHandler(PositionInfo.Position position, GameBoardModel gameBoardModel) : base(position, gameBoardModel) {
+        }
+    }
+}
