@@ -24,7 +24,7 @@ namespace TalsaTo
         protected override void registerEvents()
         {
             this.registerEvent<EventUndoOperationsAvailable>(
-                eventUndoOperationsAvailable, EventManager.eNotifyPriority.eMiddle);
+                eventUndoOperationsAvailable, Constants.DEFAULT_EVENT_PRIORITY);
         }
 
         private void onGameButtonClick()

@@ -75,7 +75,7 @@ namespace TalsaTo
         {
             CardType.CardTypeEnum type = HelperFunctions.toEnum<CardType.CardTypeEnum>(jsonValue[KEY_TYPE].ToString());
             CardRank.CardRankEnum rank = HelperFunctions.toEnum<CardRank.CardRankEnum>(jsonValue[KEY_RANK].ToString());
-            bool faceUp = jsonValue[KEY_FACE_UP].GetBoolean();
+            bool faceUp = (bool)jsonValue[KEY_FACE_UP];
             CardModel cardModel = SingletonBase<Utils>.instance.cardPool.getCardModel(type, rank);
             cardModel.m_faceUp = faceUp;
             return cardModel;

@@ -48,7 +48,7 @@ namespace TalsaTo
         public void set(PositionInfo.Position from,
                             PositionInfo.Position to,
                             CardModel cardModel,
-                            bool? flipOver)
+                            bool? flipOver = null)
         {
             m_from = from;
             m_to = to;
@@ -66,7 +66,7 @@ namespace TalsaTo
         public static CardOperationModel create(PositionInfo.Position from,
                                                     PositionInfo.Position to,
                                                     CardModel cardModel,
-                                                    bool? flipOver)
+                                                    bool? flipOver = null)
         {
             return new CardOperationModel(from, to, cardModel, flipOver);
         }
@@ -151,7 +151,7 @@ namespace TalsaTo
                 m_cardModel = null;
             }
             if (HelperFunctions.hasJsonKey(jsonData, KEY_FLIP_OVER))
-                m_flipOver = jsonData[KEY_FLIP_OVER].GetBoolean();
+                m_flipOver = (bool)jsonData[KEY_FLIP_OVER];
             else
                 m_flipOver = null;
         }

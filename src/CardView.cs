@@ -132,7 +132,7 @@ namespace TalsaTo
             m_isForHint = true;
         }
 
-	    public void setUpFaceUp (bool hasAnimation, System.Action onFlipOverCompleted)
+	    public void setUpFaceUp (bool hasAnimation, System.Action onFlipOverCompleted = null)
 		{
 			if (hasAnimation) {
 				flipOver(onFlipOverCompleted);				

@@ -33,3 +33,7 @@ namespace TalsaTo
         
     }
 }
+
+namespace MySingleton { }
+namespace MyDataLib { }
+namespace MyContainerLib { }

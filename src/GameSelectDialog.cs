@@ -47,7 +47,7 @@ namespace TalsaTo
         protected override void registerEvents ()
         {
             this.registerEvent<EventInterstitialClosed>(
-                eventInterstitialClosed, EventManager.eNotifyPriority.eMiddle);
+                eventInterstitialClosed, Constants.DEFAULT_EVENT_PRIORITY);
         }
         
         protected override void onShow()

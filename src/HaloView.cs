@@ -35,7 +35,7 @@ namespace TalsaTo {
     /// Reparents the glow under the target and places it as the first sibling so it draws behind
     /// the card, padded by the configured x and y margins on every side.
     /// </summary>
-    public void fadeIn(Transform parent, Rect rect, Action onCompleted) {
+    public void fadeIn(Transform parent, Rect rect, Action onCompleted = null) {
       gameObject.SetActive(true);
       transform.SetParent(parent);
       transform.SetAsFirstSibling();
@@ -51,7 +51,7 @@ namespace TalsaTo {
       }
     }
 
-    public void fadeOut(Action onCompleted) {
+    public void fadeOut(Action onCompleted = null) {
       // Stops any running fade-in first so two alpha tweens never fight over the same image.
       LeanTween.cancel(m_rectTransform);
       m_fadeOutCallback.setOnCompleted(onCompleted);

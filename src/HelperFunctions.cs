@@ -45,7 +45,7 @@ namespace TalsaTo
         /// Makes the card fill the panel by stretching its anchors with zero offsets. Then it
         /// restacks the card, applies deltaY and turns raycasts back on.
         /// </summary>
-        public static void attachCard(CardView cardView, PositionPanel positionPanel, float deltaY)
+        public static void attachCard(CardView cardView, PositionPanel positionPanel, float deltaY = 0)
         {
             Vector2 anchorMin = new Vector2(0, 0);
             Vector2 anchorMax = new Vector2(1, 1);
@@ -167,7 +167,7 @@ namespace TalsaTo
         /// Returns false for null or non-object JSON, so callers can probe without checking the
         /// type first.
         /// </summary>
-        public static bool hasJsonKey(JsonData jsonData, string key)
+        public static bool hasJsonKey(this JsonData jsonData, string key)
         {
             if (jsonData == null || jsonData.IsObject == false)
             {
@@ -179,7 +179,7 @@ namespace TalsaTo
 
         /// <summary>
         /// Tests every defined Position against the card. Matches go into the list for
-        /// foundation0..foundation3 or tableau0..tableau6, and other positions are ignored. The
+        /// firstFoundation..fourthFoundation or the seven tableau piles, and other positions are ignored. The
         /// lists are appended to, not cleared.
         /// </summary>
         public static void getMatchedPositions(CardModel cardModel, List<PositionInfo.Position> matchedFoundations, List<PositionInfo.Position> matchedTableau)
@@ -192,11 +192,11 @@ namespace TalsaTo
                 {
                     // The range checks depend on the declared order of the foundation and tableau
                     // values inside the enum.
-                    if (position >= PositionInfo.Position.foundation0 && position <= PositionInfo.Position.foundation3)
+                    if (position >= PositionInfo.Position.firstFoundation && position <= PositionInfo.Position.fourthFoundation)
                     {
                         matchedFoundations.Add(position);
                     }
-                    else if (position >= PositionInfo.Position.tableau0 && position <= PositionInfo.Position.tableau6)
+                    else if (position >= PositionInfo.Position.firstPileInTableau && position <= PositionInfo.Position.seventhPileInTableau)
                     {
                         matchedTableau.Add(position);
                     }

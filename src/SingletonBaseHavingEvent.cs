@@ -22,7 +22,7 @@ namespace TalsaTo
             m_eventRigisterComponent.unregisterEvents();
         }
 
-        protected void registerEvent<AnEvent>(System.Action<AnEvent> registerMethod, int priority)
+        protected void registerEvent<AnEvent>(System.Action<AnEvent> registerMethod, int priority = Constants.DEFAULT_EVENT_PRIORITY)
             where AnEvent : EventBase<AnEvent>, new()
         {
             m_eventRigisterComponent.registerEvent<AnEvent>(registerMethod, priority);

@@ -105,9 +105,9 @@ namespace TalsaTo
         {
             get
             {
-                if (cardViewList.Count >= PositionViewHelper.TALON_CARD_COUNT - m_index)
+                if (cardViewList.Count >= GameBoardModel.NUMBER_OF_CARDS_IN_TALON - m_index)
                 {
-                    return cardViewList[cardViewList.Count - (PositionViewHelper.TALON_CARD_COUNT - m_index)];
+                    return cardViewList[cardViewList.Count - (GameBoardModel.NUMBER_OF_CARDS_IN_TALON - m_index)];
                 }
                 return null;
             }
@@ -170,7 +170,7 @@ namespace TalsaTo
                 CardView cardView = cardViewList[i];
                 // Every card except the last TALON_CARD_COUNT goes to slot 0. For example, with 5
                 // cards and a count of 3, the slots are 0,0,0,1,2.
-                int index = Mathf.Max(0, i - cardViewList.Count + PositionViewHelper.TALON_CARD_COUNT);
+                int index = Mathf.Max(0, i - cardViewList.Count + GameBoardModel.NUMBER_OF_CARDS_IN_TALON);
                 cardView.setPosition(PositionInfo.Position.firstTalon + index);
                 HelperFunctions.moveCard(
                                 cardView,

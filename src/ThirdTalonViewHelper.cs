@@ -110,7 +110,7 @@ namespace TalsaTo
                     CardView cardView = cardViewList[i];
                     // Relies on the talon positions being consecutive in the enum.
                     cardView.setPosition((PositionInfo.Position)((int)cardView.positionInfo.position + 1));
-                    PositionPanel target = m_gameBoardView.myTalon[PositionViewHelper.TALON_CARD_COUNT - (cardViewList.Count - i)];
+                    PositionPanel target = m_gameBoardView.myTalon[GameBoardModel.NUMBER_OF_CARDS_IN_TALON - (cardViewList.Count - i)];
                     float duration = TableManager.instance.getClientParamsItem().cardMoveTalonTime;
                     Action onMoveCardCompleted = i == cardViewList.Count - 1 ? onMoveCardsCompleted : null;
                     HelperFunctions.moveCard(cardView, target, duration, 0.0f, onMoveCardCompleted);
@@ -135,7 +135,7 @@ namespace TalsaTo
                 {
                     CardView cardView = cardViewList[i];
                     cardView.setPosition((PositionInfo.Position)((int)cardView.positionInfo.position - 1));
-                    PositionPanel target = m_gameBoardView.myTalon[PositionViewHelper.TALON_CARD_COUNT - (cardViewList.Count - i) - 1];
+                    PositionPanel target = m_gameBoardView.myTalon[GameBoardModel.NUMBER_OF_CARDS_IN_TALON - (cardViewList.Count - i) - 1];
                     float duration = TableManager.instance.getClientParamsItem().cardMoveTalonTime;
                     HelperFunctions.moveCard(cardView, target, duration, 0.0f, i == cardViewList.Count - 1 ? onMoveCardsCompleted : null);
                 }

@@ -61,11 +61,11 @@ namespace TalsaTo
 
         protected override void registerEvents()
         {
-            registerEvent<EventUpdateScore>(eventUpdateScore, AreaCode.gameBoard);
-            registerEvent<EventUpdateMove>(eventUpdateMove, AreaCode.gameBoard);
-            registerEvent<EventUpdateGameTime>(eventUpdateGameTime, AreaCode.gameBoard);
-            registerEvent<EventUpdateBatteryLevel>(eventUpdateBatteryLevel, AreaCode.gameBoard);
-            registerEvent<EventUpdateSystemTime>(eventUpdateSystemTime, AreaCode.gameBoard);
+            registerEvent<EventUpdateScore>(eventUpdateScore, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUpdateMove>(eventUpdateMove, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUpdateGameTime>(eventUpdateGameTime, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUpdateBatteryLevel>(eventUpdateBatteryLevel, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUpdateSystemTime>(eventUpdateSystemTime, Constants.DEFAULT_EVENT_PRIORITY);
         }
 
         private void rearrengeUi()

@@ -11,8 +11,6 @@ namespace LitJson {
 
     internal delegate void ExporterFunc (object obj, JsonWriter writer);
 
-    public delegate void ExporterFunc<T> (T obj, JsonWriter writer);
-
     /// <summary>
     /// Flags: Serializing | Deserializing (3) ignores both ways. Never (0) sets no bit.
     /// </summary>
@@ -29,20 +27,4 @@ namespace LitJson {
 
     internal delegate object ImporterFunc (object input);
 
-    public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
-
-    public delegate IJsonWrapper WrapperFactory ();
-    /// <summary>
-    /// None is 0, so an unset JsonType field reads as None.
-    /// </summary>
-    public enum JsonType {
-        None,
-
-        Object,
-        Array,
-        String,
-        Natural,
-        Real,
-        Boolean
-    }
 }

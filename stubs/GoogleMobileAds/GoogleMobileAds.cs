@@ -1,0 +1,166 @@
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a plain ad service that serves no ads. A load is
+// answered with OnAdLoaded on a later frame; an interstitial's Show opens it and the player closes it at once.
+// Written from how the game calls the SDK; not the SDK's code.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static string appId { get; private set; }
+
+        public static void Initialize(string appId)
+        {
+            MobileAds.appId = appId;
+        }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdSize
+    {
+        /// <summary>
+        /// A width of the whole screen.
+        /// </summary>
+        public const int FullWidth = -1;
+
+        public AdSize(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; private set; }
+
+        /// <summary>
+        /// In density-independent points.
+        /// </summary>
+        public int Height { get; private set; }
+    }
+
+    public enum AdPosition
+    {
+        Top,
+        Bottom
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class CustomNativeEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// The events and loading shared by banners and interstitials.
+    /// </summary>
+    public abstract class AdBase
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        protected AdBase(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        public string adUnitId { get; private set; }
+
+        public bool isLoaded { get; private set; }
+
+        public bool isDestroyed { get; private set; }
+
+        public void LoadAd(AdRequest request)
+        {
+            Engine.nextFrame(() =>
+            {
+                if (!isDestroyed)
+                {
+                    isLoaded = true;
+                    raise(OnAdLoaded, EventArgs.Empty);
+                }
+            });
+        }
+
+        public void Destroy()
+        {
+            isDestroyed = true;
+            isLoaded = false;
+        }
+
+        protected void open()
+        {
+            raise(OnAdOpening, EventArgs.Empty);
+        }
+
+        protected void close()
+        {
+            isLoaded = false;
+            raise(OnAdClosed, EventArgs.Empty);
+        }
+
+        private void raise<T>(EventHandler<T> handler, T args)
+        {
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+        }
+    }
+
+    public class BannerView : AdBase
+    {
+        private AdSize m_adSize;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base(adUnitId)
+        {
+            m_adSize = adSize;
+            this.position = position;
+        }
+
+        public AdPosition position { get; private set; }
+
+        public bool isShown { get; private set; }
+
+        public void Show() { isShown = true; }
+
+        public void Hide() { isShown = false; }
+
+        public float GetHeightInPixels()
+        {
+            return m_adSize.Height * Screen.dpi / 160;
+        }
+    }
+
+    public class InterstitialAd : AdBase
+    {
+        public InterstitialAd(string adUnitId) : base(adUnitId)
+        {
+        }
+
+        public void Show()
+        {
+            if (!isLoaded)
+            {
+                return;
+            }
+            open();
+            Engine.nextFrame(close);
+        }
+    }
+}
