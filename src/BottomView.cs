@@ -27,7 +27,7 @@ namespace TalsaTo
                 eventUndoOperationsAvailable, Constants.DEFAULT_EVENT_PRIORITY);
         }
 
-        private void onGameButtonClick()
+        public void onGameButtonClick()
         {
             if (m_gameBoardView == null
                 || !m_gameBoardView.resolved
@@ -40,7 +40,7 @@ namespace TalsaTo
             notify<EventShowGamePauseDialog>(EventWithouParameters<EventShowGamePauseDialog>.acquire());
         }
 
-        private void onUndoButtonClick()
+        public void onUndoButtonClick()
         {
             if (m_gameBoardView == null
                 || !m_gameBoardView.resolved
@@ -53,7 +53,7 @@ namespace TalsaTo
 			notify<EventUndoButtonClicked> (EventWithouParameters<EventUndoButtonClicked>.acquire ());
         }
 
-        private void onHintButtonClick()
+        public void onHintButtonClick()
         {
 			if (m_gameBoardView == null
 				|| !m_gameBoardView.resolved

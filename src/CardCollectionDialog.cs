@@ -16,13 +16,13 @@ namespace TalsaTo
         {
         }
 
-		private void onAutomaticallyButtonClick ()
+		public void onAutomaticallyButtonClick ()
 		{
 			m_handler = m_automaticallyHandler;
             hide();
         }
 		
-		private void onManuallyButtonClicked ()
+		public void onManuallyButtonClicked ()
 		{
 			m_handler = m_manuallyHandler;
              hide();

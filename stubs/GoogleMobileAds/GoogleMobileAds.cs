@@ -8,11 +8,21 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
+        internal static System.Collections.Generic.HashSet<string> m_failingUnits = new System.Collections.Generic.HashSet<string>();
+
         public static string appId { get; private set; }
 
         public static void Initialize(string appId)
         {
             MobileAds.appId = appId;
+        }
+
+        /// <summary>
+        /// For a test's own call: the unit's next load fails, as when no ad is to be had.
+        /// </summary>
+        public static void failNextLoad(string adUnitId)
+        {
+            m_failingUnits.Add(adUnitId);
         }
     }
 
@@ -89,11 +99,17 @@ namespace GoogleMobileAds.Api
         {
             Engine.nextFrame(() =>
             {
-                if (!isDestroyed)
+                if (isDestroyed)
                 {
-                    isLoaded = true;
-                    raise(OnAdLoaded, EventArgs.Empty);
+                    return;
                 }
+                if (MobileAds.m_failingUnits.Remove(adUnitId))
+                {
+                    raise(OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
+                isLoaded = true;
+                raise(OnAdLoaded, EventArgs.Empty);
             });
         }
 
@@ -135,11 +151,20 @@ namespace GoogleMobileAds.Api
 
         public AdPosition position { get; private set; }
 
-        public bool isShown { get; private set; }
+        /// <summary>
+        /// The banner on screen, if any.
+        /// </summary>
+        public static BannerView shown { get; private set; }
 
-        public void Show() { isShown = true; }
+        public void Show() { shown = this; }
 
-        public void Hide() { isShown = false; }
+        public void Hide()
+        {
+            if (shown == this)
+            {
+                shown = null;
+            }
+        }
 
         public float GetHeightInPixels()
         {

@@ -234,7 +234,7 @@ namespace UnityEngine
                 m_enabled = value;
                 if (m_gameObject.activeInHierarchy && Engine.isAwake(this))
                 {
-                    Engine.send(this, value ? "OnEnable" : "OnDisable");
+                    Engine.notifyEnabled(this, value);
                 }
             }
         }
@@ -588,6 +588,7 @@ namespace UnityEngine
         private static List<Behaviour> m_behaviours = new List<Behaviour>();
         private static HashSet<Component> m_awake = new HashSet<Component>();
         private static HashSet<Behaviour> m_started = new HashSet<Behaviour>();
+        private static HashSet<Behaviour> m_enabledNotified = new HashSet<Behaviour>();
         private static List<Object> m_toDestroy = new List<Object>();
         private static List<Action> m_nextFrame = new List<Action>();
         private static Dictionary<Tuple<Type, string>, MethodInfo> m_messages = new Dictionary<Tuple<Type, string>, MethodInfo>();
@@ -739,7 +740,18 @@ namespace UnityEngine
             Behaviour behaviour = component as Behaviour;
             if (behaviour != null && behaviour.m_enabled && behaviour.m_gameObject.activeInHierarchy)
             {
-                send(component, "OnEnable");
+                notifyEnabled(behaviour, true);
+            }
+        }
+
+        /// <summary>
+        /// OnEnable or OnDisable, each once per change of state.
+        /// </summary>
+        internal static void notifyEnabled(Behaviour behaviour, bool enabled)
+        {
+            if (enabled ? m_enabledNotified.Add(behaviour) : m_enabledNotified.Remove(behaviour))
+            {
+                send(behaviour, enabled ? "OnEnable" : "OnDisable");
             }
         }
 
@@ -772,7 +784,7 @@ namespace UnityEngine
                 }
                 else if (component is Behaviour && ((Behaviour)component).m_enabled && m_awake.Contains(component))
                 {
-                    send(component, activating ? "OnEnable" : "OnDisable");
+                    notifyEnabled((Behaviour)component, activating);
                 }
             }
             foreach (Transform child in transform.m_children.ToArray())
@@ -833,9 +845,9 @@ namespace UnityEngine
         private static void destroyComponent(Component component)
         {
             Behaviour behaviour = component as Behaviour;
-            if (behaviour != null && behaviour.isActiveAndEnabled && m_awake.Contains(behaviour))
+            if (behaviour != null)
             {
-                send(behaviour, "OnDisable");
+                notifyEnabled(behaviour, false);
             }
             if (m_awake.Contains(component))
             {
