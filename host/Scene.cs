@@ -6,15 +6,16 @@ using UnityEngine.UI;
 namespace TalsaTo.Host
 {
     /// <summary>
-    /// Builds what Unity's scene and prefabs would hold, with the game's own components, on a phone-sized screen
-    /// whose pixels are the world's units. Everything is built under an inactive root and then set going at once,
-    /// so that every Awake runs as when Unity loads the scene.
+    /// Builds what Unity's scene and prefabs would hold, with the game's own components, on a phone-sized screen.
+    /// Everything is built under an inactive root and then set going at once, so that every Awake runs as when Unity
+    /// loads the scene.
     /// </summary>
     public class Scene
     {
         public const int SCREEN_WIDTH = 720;
         public const int SCREEN_HEIGHT = 1280;
         public const float LOADING_TIME = 1.0f;
+        public const float CAMERA_SIZE = 5;
 
         private const float COLUMN_WIDTH = 100;
         private const float COLUMN_GAP = 2.5f;
@@ -68,13 +69,14 @@ namespace TalsaTo.Host
             GameObject camera = new GameObject("Main Camera");
             camera.transform.SetParent(myRoot.transform, false);
             camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(SCREEN_WIDTH / 2f, SCREEN_HEIGHT / 2f, -10);
-            camera.AddComponent<Camera>().orthographicSize = SCREEN_HEIGHT / 2f;
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.AddComponent<Camera>().orthographicSize = CAMERA_SIZE;
 
+            // As a canvas rendered by the camera: laid out in pixels and scaled to fill the camera's view.
             RectTransform canvas = createRect("Canvas", null);
             canvas.transform.SetParent(myRoot.transform, false);
             canvas.sizeDelta = new Vector2(SCREEN_WIDTH, SCREEN_HEIGHT);
-            canvas.anchoredPosition = new Vector2(SCREEN_WIDTH / 2f, SCREEN_HEIGHT / 2f);
+            canvas.localScale = Vector3.one * (2 * CAMERA_SIZE / SCREEN_HEIGHT);
 
             RectTransform gameView = stretch(createRect("GameView", canvas));
             buildTopView(gameView);
