@@ -106,8 +106,8 @@ namespace TalsaTo.Host
         }
 
         /// <summary>
-        /// Runs frames until the board is at rest: the loading view gone and no tween left, or a hint on show with
-        /// the board itself settled.
+        /// Runs frames until the board is at rest: the loading view gone, nothing waiting for a frame and no tween
+        /// left, or a hint on show with the board itself settled.
         /// </summary>
         public void settle()
         {
@@ -137,7 +137,8 @@ namespace TalsaTo.Host
                     return false;
                 }
                 GameBoardManager manager = GameBoardManager.instance;
-                return LeanTween.tweensRunning == 0 || (manager.hintHelper.hinting && m_scene.myGameBoardView.resolved && !m_scene.myGameBoardView.isTweening);
+                return Engine.queuedActions == 0
+                    && (LeanTween.tweensRunning == 0 || (manager.hintHelper.hinting && m_scene.myGameBoardView.resolved && !m_scene.myGameBoardView.isTweening));
             }
         }
 

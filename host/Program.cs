@@ -11,16 +11,25 @@ namespace TalsaTo.Host
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             Player player = Player.start();
-            Console.WriteLine(player.screen());
+            show(player.screen());
             string line;
             while (!player.quit && (line = Console.ReadLine()) != null)
             {
-                Console.WriteLine(player.execute(line));
+                show(player.execute(line));
             }
             if (!player.quit)
             {
                 player.execute("quit");
             }
+        }
+
+        /// <summary>
+        /// Each answer ends with an empty line.
+        /// </summary>
+        private static void show(string text)
+        {
+            Console.WriteLine(text.TrimEnd());
+            Console.WriteLine();
         }
     }
 }

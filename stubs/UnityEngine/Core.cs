@@ -605,6 +605,11 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> roots { get { return objects.Where(gameObject => gameObject.m_transform.m_parent == null); } }
 
+        /// <summary>
+        /// How many actions wait for the next frame.
+        /// </summary>
+        public static int queuedActions { get { return m_nextFrame.Count; } }
+
         public static void nextFrame(Action action)
         {
             m_nextFrame.Add(action);
