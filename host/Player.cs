@@ -27,6 +27,7 @@ namespace TalsaTo.Host
         private Scene m_scene;
         private Vector2 m_pressPosition;
         private bool m_quit;
+        private int m_interstitialsShown;
 
         public Player(Scene scene)
         {
@@ -42,38 +43,57 @@ namespace TalsaTo.Host
 
         public bool quit { get { return m_quit; } }
 
+        public Scene scene { get { return m_scene; } }
+
         /// <summary>
-        /// Carries out one command and returns what the screen then shows, or why nothing was done.
+        /// Carries out a line of commands and returns what the screen then shows, or why nothing more was done.
+        /// Commands joined by ';' follow each other at once, as quick touches do; the board settles after the last.
         /// </summary>
         public string execute(string line)
         {
-            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0)
+            bool settleAfter = true;
+            foreach (string command in line.Split(';'))
             {
-                return screen();
+                string[] words = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                string message = words.Length == 0 ? null : perform(words);
+                if (message != null)
+                {
+                    return message;
+                }
+                settleAfter = words.Length == 0 || words[0] != "wait";
             }
-            string error = null;
+            if (settleAfter)
+            {
+                settle();
+            }
+            return screen();
+        }
+
+        /// <summary>
+        /// Returns null once done, else a message.
+        /// </summary>
+        private string perform(string[] words)
+        {
             switch (words[0])
             {
-                case "tap": error = touch(words, true); break;
-                case "press": error = touch(words, false); break;
+                case "tap": return touch(words, true);
+                case "press": return touch(words, false);
                 case "release":
                     EventSystem.pointerUp(m_pressPosition);
-                    break;
-                case "drag": error = drag(words); break;
-                case "hint": error = tap(m_scene.myHintButton.gameObject); break;
-                case "game": error = tap(m_scene.myGameButton.gameObject); break;
-                case "undo": error = tap(m_scene.myUndoButton.gameObject); break;
+                    return null;
+                case "drag": return drag(words);
+                case "hint": return tap(m_scene.myHintButton.gameObject);
+                case "game": return tap(m_scene.myGameButton.gameObject);
+                case "undo": return tap(m_scene.myUndoButton.gameObject);
                 case "nextGame":
                 case "playAgain":
                 case "resume":
                 case "automatically":
                 case "manually":
-                    error = tapDialogButton(words[0]);
-                    break;
+                    return tapDialogButton(words[0]);
                 case "outside":
                     tapAt(new Vector2(1, Scene.SCREEN_HEIGHT * 0.15f));
-                    break;
+                    return null;
                 case "wait":
                     float seconds;
                     if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
@@ -81,28 +101,24 @@ namespace TalsaTo.Host
                         return "wait takes a number of seconds";
                     }
                     run(seconds);
-                    return screen();
+                    return null;
                 case "background":
                     Engine.focus(false);
                     Engine.pause(true);
-                    break;
+                    return null;
                 case "foreground":
                     Engine.pause(false);
                     Engine.focus(true);
-                    break;
+                    return null;
                 case "quit":
+                    // The player leaves the game as on a phone: it goes to the background, then it ends.
+                    perform(new[] { "background" });
                     Engine.quit();
                     m_quit = true;
                     return "bye";
                 default:
                     return "unknown command: " + words[0] + "\n" + HELP;
             }
-            if (error != null)
-            {
-                return error;
-            }
-            settle();
-            return screen();
         }
 
         /// <summary>
@@ -355,6 +371,10 @@ namespace TalsaTo.Host
             if (BannerView.shown != null)
             {
                 text.Append("Banner ").Append(BannerView.shown.adUnitId).Append(" (").Append(BannerView.shown.GetHeightInPixels()).AppendLine(" px)");
+            }
+            for (; m_interstitialsShown < InterstitialAd.shows.Count; ++m_interstitialsShown)
+            {
+                text.Append("Interstitial ").Append(InterstitialAd.shows[m_interstitialsShown]).AppendLine(" was shown");
             }
             if (m_scene.myLoadingView != null)
             {

@@ -2,27 +2,26 @@
 // answered with OnAdLoaded on a later frame; an interstitial's Show opens it and the player closes it at once.
 // Written from how the game calls the SDK; not the SDK's code.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        internal static System.Collections.Generic.HashSet<string> m_failingUnits = new System.Collections.Generic.HashSet<string>();
+        /// <summary>
+        /// Setting that names ad units, separated by commas, whose first load finds no ad.
+        /// </summary>
+        public const string NO_FILL_VARIABLE = "MOBILE_ADS_NO_FILL";
+
+        internal static HashSet<string> m_noFill = new HashSet<string>(
+            (Environment.GetEnvironmentVariable(NO_FILL_VARIABLE) ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries));
 
         public static string appId { get; private set; }
 
         public static void Initialize(string appId)
         {
             MobileAds.appId = appId;
-        }
-
-        /// <summary>
-        /// For a test's own call: the unit's next load fails, as when no ad is to be had.
-        /// </summary>
-        public static void failNextLoad(string adUnitId)
-        {
-            m_failingUnits.Add(adUnitId);
         }
     }
 
@@ -103,7 +102,7 @@ namespace GoogleMobileAds.Api
                 {
                     return;
                 }
-                if (MobileAds.m_failingUnits.Remove(adUnitId))
+                if (MobileAds.m_noFill.Remove(adUnitId))
                 {
                     raise(OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "No fill" });
                     return;
@@ -178,12 +177,18 @@ namespace GoogleMobileAds.Api
         {
         }
 
+        /// <summary>
+        /// The units whose interstitials were shown, in order.
+        /// </summary>
+        public static List<string> shows = new List<string>();
+
         public void Show()
         {
             if (!isLoaded)
             {
                 return;
             }
+            shows.Add(adUnitId);
             open();
             Engine.nextFrame(close);
         }

@@ -71,7 +71,10 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        private static float? m_batteryLevel;
+        /// <summary>
+        /// Setting that points at another folder of power supplies than the machine's.
+        /// </summary>
+        public const string POWER_SUPPLY_PATH_VARIABLE = "POWER_SUPPLY_PATH";
 
         /// <summary>
         /// The machine's battery from 0 to 1, or -1 where it has none, as Unity reports.
@@ -80,11 +83,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_batteryLevel.HasValue)
-                {
-                    return m_batteryLevel.Value;
-                }
-                const string powerSupplies = "/sys/class/power_supply";
+                string powerSupplies = Environment.GetEnvironmentVariable(POWER_SUPPLY_PATH_VARIABLE) ?? "/sys/class/power_supply";
                 if (Directory.Exists(powerSupplies))
                 {
                     foreach (string supply in Directory.GetDirectories(powerSupplies, "BAT*"))
@@ -99,14 +98,6 @@ namespace UnityEngine
                 }
                 return -1;
             }
-        }
-
-        /// <summary>
-        /// For a test's own call: a fixed level in place of the machine's; null gives the machine's back.
-        /// </summary>
-        public static void setBatteryLevel(float? level)
-        {
-            m_batteryLevel = level;
         }
 
         public static string deviceModel

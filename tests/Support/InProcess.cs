@@ -9,26 +9,26 @@ namespace TalsaTo.Tests
 {
     /// <summary>
     /// The game started in this process from the host's scene, so that its singletons exist as GameManager makes
-    /// them. It is shared: whoever uses it holds the lock.
+    /// them. It is shared, so its users take turns.
     /// </summary>
     public static class InProcess
     {
-        public static readonly object gate = new object();
+        private static readonly object m_gate = new object();
         private static Player m_player;
 
-        public static Player player
+        /// <summary>
+        /// Runs the action on the shared game, alone: tests that use it run one at a time.
+        /// </summary>
+        public static void run(Action<Player> action)
         {
-            get
+            lock (m_gate)
             {
-                lock (gate)
+                if (m_player == null)
                 {
-                    if (m_player == null)
-                    {
-                        Environment.SetEnvironmentVariable(UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE, HostRun.newFolder());
-                        m_player = Player.start();
-                    }
-                    return m_player;
+                    Environment.SetEnvironmentVariable(UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE, HostRun.newFolder());
+                    m_player = Player.start();
                 }
+                action(m_player);
             }
         }
     }
@@ -53,6 +53,12 @@ namespace TalsaTo.Tests
         {
             get
             {
+                List<string> cards = foundations.Concat(tableau).Concat(new[] { talon, stock })
+                    .SelectMany(pile => pile.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Select(name => name.ToUpperInvariant()).ToList();
+                if (cards.Count != 52 || cards.Distinct().Count() != 52)
+                {
+                    throw new InvalidOperationException("a saved game holds the 52 cards once each");
+                }
                 string board = "{\"foundations\":" + piles(foundations) + ",\"talon\":" + pile(talon) + ",\"stock\":" + pile(stock)
                     + ",\"tableau\":" + piles(tableau) + ",\"operations\":" + operations + ",\"stage\":\"" + stage + "\"}";
                 return "{\"gameBoard\":" + board + ",\"gameTime\":" + gameTime.ToString(System.Globalization.CultureInfo.InvariantCulture)
@@ -66,8 +72,7 @@ namespace TalsaTo.Tests
         public string write()
         {
             string folder = HostRun.newFolder();
-            Player player = InProcess.player;
-            lock (InProcess.gate)
+            InProcess.run(player =>
             {
                 string variable = UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE;
                 string previous = Environment.GetEnvironmentVariable(variable);
@@ -75,8 +80,16 @@ namespace TalsaTo.Tests
                 LocalStorage.instance.setString("playerModel", json);
                 LocalStorage.instance.save();
                 Environment.SetEnvironmentVariable(variable, previous);
-            }
+            });
             return folder;
+        }
+
+        /// <summary>
+        /// Plays the commands in the host on this game.
+        /// </summary>
+        public HostRun play(params string[] commands)
+        {
+            return HostRun.play(write(), commands);
         }
 
         public static string card(string name)
@@ -100,9 +113,24 @@ namespace TalsaTo.Tests
         }
 
         /// <summary>
-        /// Every card not named on the board, face down in the stock, so that the deck is whole.
+        /// Every card not named on the board, face down at the bottom of the stock, so that the deck is whole.
         /// </summary>
         public SavedGame withRestInStock()
+        {
+            stock = string.Join(" ", rest().Select(name => name.ToLowerInvariant()).Concat(new[] { stock })).Trim();
+            return this;
+        }
+
+        /// <summary>
+        /// Every card not named on the board, face up at the bottom of the talon.
+        /// </summary>
+        public SavedGame withRestInTalon()
+        {
+            talon = string.Join(" ", rest().Concat(new[] { talon })).Trim();
+            return this;
+        }
+
+        private List<string> rest()
         {
             HashSet<string> used = new HashSet<string>(foundations.Concat(tableau).Concat(new[] { talon, stock })
                 .SelectMany(cards => cards.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Select(name => name.ToUpperInvariant()));
@@ -113,12 +141,11 @@ namespace TalsaTo.Tests
                 {
                     if (!used.Contains(rank + suit))
                     {
-                        rest.Add((rank + suit).ToLowerInvariant());
+                        rest.Add(rank + suit);
                     }
                 }
             }
-            stock = string.Join(" ", rest.Concat(stock.Split(' ', StringSplitOptions.RemoveEmptyEntries)));
-            return this;
+            return rest;
         }
     }
 }
