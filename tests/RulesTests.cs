@@ -142,6 +142,8 @@ namespace TalsaTo.Tests
         {
             InProcess.run(player =>
             {
+                GameData.instance.playANewGame();
+                player.settle();
                 player.execute("tap stock");
                 player.execute("tap stock");
                 GameBoardModel board = GameBoardManager.instance.model;

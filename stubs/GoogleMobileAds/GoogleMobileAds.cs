@@ -17,11 +17,11 @@ namespace GoogleMobileAds.Api
         internal static HashSet<string> m_noFill = new HashSet<string>(
             (Environment.GetEnvironmentVariable(NO_FILL_VARIABLE) ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries));
 
-        public static string appId { get; private set; }
-
+        /// <summary>
+        /// The stand-in serves no ads, so there is nothing to set up for the app.
+        /// </summary>
         public static void Initialize(string appId)
         {
-            MobileAds.appId = appId;
         }
     }
 
@@ -45,11 +45,8 @@ namespace GoogleMobileAds.Api
 
         public AdSize(int width, int height)
         {
-            Width = width;
             Height = height;
         }
-
-        public int Width { get; private set; }
 
         /// <summary>
         /// In density-independent points.
@@ -59,8 +56,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -145,10 +141,7 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base(adUnitId)
         {
             m_adSize = adSize;
-            this.position = position;
         }
-
-        public AdPosition position { get; private set; }
 
         /// <summary>
         /// The banner on screen, if any.

@@ -54,11 +54,6 @@ namespace UnityEngine
         {
             return (T)Engine.instantiate(original, parent);
         }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Engine.instantiate(original, null);
-        }
     }
 
     public sealed class GameObject : Object
@@ -66,8 +61,6 @@ namespace UnityEngine
         internal List<Component> m_components = new List<Component>();
         internal Transform m_transform;
         internal bool m_activeSelf = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, new Type[0]) { }
 
@@ -213,8 +206,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -277,8 +268,6 @@ namespace UnityEngine
         public int childCount { get { return m_children.Count; } }
 
         public Transform GetChild(int index) { return m_children[index]; }
-
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 

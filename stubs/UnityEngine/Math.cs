@@ -47,7 +47,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -74,7 +73,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
@@ -100,7 +98,6 @@ namespace UnityEngine
         public float width { get { return m_width; } set { m_width = value; } }
         public float height { get { return m_height; } set { m_height = value; } }
         public Vector2 size { get { return new Vector2(m_width, m_height); } set { m_width = value.x; m_height = value.y; } }
-        public Vector2 center { get { return new Vector2(m_x + m_width / 2, m_y + m_height / 2); } }
 
         // Setting an edge keeps the opposite edge where it is, as Unity's Rect does.
         public float xMin { get { return Math.Min(m_x, m_x + m_width); } set { float oldxmax = xMax; m_x = value; m_width = oldxmax - m_x; } }
@@ -132,7 +129,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Clamp01(float f) { return f < 0 ? 0 : (f > 1 ? 1 : f); }
     }
 
     /// <summary>
