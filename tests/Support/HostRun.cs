@@ -29,7 +29,13 @@ namespace TalsaTo.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
+            // The machine's settings stay out of the run unless a test gives them: tests in this process change some.
+            foreach (string variable in new[] { "TZ", "http_proxy", "https_proxy", GoogleMobileAds.Api.MobileAds.NO_FILL_VARIABLE })
+            {
+                start.Environment.Remove(variable);
+            }
             start.Environment[UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE] = dataFolder;
+            start.Environment[UnityEngine.SystemInfo.POWER_SUPPLY_PATH_VARIABLE] = dataFolder;
             start.Environment["LC_ALL"] = "en_US.UTF-8";
             foreach (KeyValuePair<string, string> pair in environment)
             {

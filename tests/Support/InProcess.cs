@@ -25,7 +25,9 @@ namespace TalsaTo.Tests
             {
                 if (m_player == null)
                 {
-                    Environment.SetEnvironmentVariable(UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE, HostRun.newFolder());
+                    string folder = HostRun.newFolder();
+                    Environment.SetEnvironmentVariable(UnityEngine.Application.PERSISTENT_DATA_PATH_VARIABLE, folder);
+                    Environment.SetEnvironmentVariable(UnityEngine.SystemInfo.POWER_SUPPLY_PATH_VARIABLE, folder);
                     m_player = Player.start();
                 }
                 action(m_player);
