@@ -84,7 +84,7 @@ namespace TalsaTo
             m_data.Add(new I18nItem(2, "Undo", "撤销", "撤銷", "Disfare"));
             m_data.Add(new I18nItem(3, "Next Game", "下一局", "下一局", "Prossima Partita"));
             m_data.Add(new I18nItem(4, "Play Again", "再玩一局", "再玩一局", "Gioca Di Nuovo"));
-            m_data.Add(new I18nItem(5, "Resume", "继续", "繼續", "curriculum vitae"));
+            m_data.Add(new I18nItem(5, "Resume", "继续", "繼續", "Riprendi"));
             m_data.Add(new I18nItem(6, "Collect Cards", "收牌", "收牌", "Raccogliere Carte"));
             m_data.Add(new I18nItem(7, "Automatically", "自动", "自動", "Automaticamente"));
             m_data.Add(new I18nItem(8, "Manually", "手动", "手動", "Manualmente"));
