@@ -101,7 +101,7 @@ namespace TalsaTo.Tests
         // ---------------------------------------------------------------- jobs
 
         [Fact]
-        public void job1_draw_turnsTheStockTopOntoTheThirdTalonSlotAndShiftsTheOthersBack()
+        public void drawTurnsTheStockTopOntoTheThirdTalonSlotAndShiftsTheOthersBack()
         {
             InProcess.run(player =>
             {
@@ -143,7 +143,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job2_recycle_turnsTheTalonBackIntoTheStockInItsOldOrder_andDoesNothingWhenBothAreEmpty()
+        public void recycleTurnsTheTalonBackIntoTheStockInItsOldOrderAndDoesNothingWhenBothAreEmpty()
         {
             SavedGame game = new SavedGame
             {
@@ -182,7 +182,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job3_tapToMove_foundationFirstElseTableau_turnsTheUncoveredCard_orShakesInPlace()
+        public void tapToMoveFoundationFirstElseTableauTurnsTheUncoveredCardOrShakesInPlace()
         {
             HostRun run = play(tapBoard(), "tap talon", "tap talon", "tap t3 2", "tap f1", "tap t1");
             Assert.Equal("AD", run.screen(1).pile("f3"));        // an ace onto an empty foundation
@@ -197,7 +197,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job4_dragToMove_dropsOnAnAllowedPile_elseTheCardGoesBack()
+        public void dragToMoveDropsOnAnAllowedPileElseTheCardGoesBack()
         {
             HostRun run = play(tapBoard(), "drag t3 2 t6", "drag t3 2 t4", "drag talon f3", "drag t6 t1");
             Assert.Equal(board(run.screen(0)), board(run.screen(1)));
@@ -211,7 +211,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job5_scoreAndMoves_eachMoveAddsItsPointsAndOneMoveToTheTopBar()
+        public void scoreAndMovesEachMoveAddsItsPointsAndOneMoveToTheTopBar()
         {
             SavedGame game = new SavedGame
             {
@@ -230,7 +230,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job6_undo_takesBackDrawRecycleAndUncoveringMovesInReverseOrder_withTheirPoints()
+        public void undoTakesBackDrawRecycleAndUncoveringMovesInReverseOrderWithTheirPoints()
         {
             SavedGame game = new SavedGame
             {
@@ -285,7 +285,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job7_hint_showsEachLegalMoveThenTheDrawOrRecycle_andATapCancelsIt()
+        public void hintShowsEachLegalMoveThenTheDrawOrRecycleAndATapCancelsIt()
         {
             List<string> commands = new[] { "hint" }.Concat(repeat("wait 0.1", 40)).Concat(new[] { "hint", "tap t3", "wait 3" }).ToList();
             HostRun run = play(hintBoard("5h 3h"), commands.ToArray());
@@ -301,7 +301,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job8_pressHighlight_haloAroundTheCardAndTheCardsOnIt_fadesOnRelease()
+        public void pressHighlightHaloAroundTheCardAndTheCardsOnItFadesOnRelease()
         {
             SavedGame game = new SavedGame { tableau = new[] { "KS", "", "4c 9H 8S", "", "", "", "" } }.withRestInStock();
             HostRun run = play(game, "press t3 2", "release");
@@ -324,7 +324,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job9_collection_dialogOnceNoCardIsFaceDown_automaticallyRankByRankWithPoints_manuallyByHand()
+        public void collectionDialogOnceNoCardIsFaceDownAutomaticallyRankByRankWithPointsManuallyByHand()
         {
             string[] automatic = new[] { "tap t7", "automatically;wait 0.1" }.Concat(repeat("wait 0.1", 40)).Concat(new[] { "wait 5" }).ToArray();
             HostRun run = play(nearlyCollected(), automatic);
@@ -352,7 +352,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job10_endDialog_playAgainDealsTheSameGameFromTheStart_nextGameDealsANewOne()
+        public void endDialogPlayAgainDealsTheSameGameFromTheStartNextGameDealsANewOne()
         {
             SavedGame game = nearlyCollected();
             game.score = 100;
@@ -370,7 +370,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job11_pause_stopsTheTime_resumeGoesOn_outsideCloses_playAgainAndNextGameDeal()
+        public void pauseStopsTheTimeResumeGoesOnOutsideClosesPlayAgainAndNextGameDeal()
         {
             HostRun run = play(tapBoard(), "wait 3", "game", "wait 5", "resume", "wait 3", "game", "outside", "tap stock",
                 "game", "playAgain", "tap stock", "game", "nextGame");
@@ -390,7 +390,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job12_gameTime_countsWhilePlaying_stopsWhileADialogIsOpen()
+        public void gameTimeCountsWhilePlayingStopsWhileADialogIsOpen()
         {
             HostRun run = play(nearlyCollected(), "wait 5", "tap t7", "wait 5", "manually", "wait 3");
             Assert.InRange(seconds(run.screen(1)) - seconds(run.screen(0)), 4, 6);
@@ -400,7 +400,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void job13_inputWhileCardsMoveOrDuringCollection_isIgnored()
+        public void inputWhileCardsMoveOrDuringCollectionIsIgnored()
         {
             HostRun run = play(tapBoard(), "tap stock;tap stock", "tap stock;undo", "tap stock;hint", "tap stock;game", "tap t3 2;drag f1 t5");
             for (int i = 1; i <= 4; ++i)
@@ -424,7 +424,7 @@ namespace TalsaTo.Tests
         // ---------------------------------------------------------------- rules
 
         [Fact]
-        public void rules_matching_foundationBeforeTableau_kingToEmpty_otherColourOneRankDown_talonTopOnly_runOnlyToTableau()
+        public void matchingFoundationBeforeTableauKingToEmptyOtherColourOneRankDownTalonTopOnlyRunOnlyToTableau()
         {
             SavedGame game = new SavedGame
             {
@@ -445,7 +445,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void rules_scoreTable_pointsOfEachMoveKind_flipBonusOnlyWhenTrue()
+        public void scoreTablePointsOfEachMoveKindFlipBonusOnlyWhenTrue()
         {
             InProcess.run(player =>
             {
@@ -469,7 +469,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void rules_undoOfEachMoveKind_putsTheBoardAndScoreBack()
+        public void undoOfEachMoveKindPutsTheBoardAndScoreBack()
         {
             SavedGame game = new SavedGame
             {
@@ -495,7 +495,7 @@ namespace TalsaTo.Tests
         }
 
         [Fact]
-        public void rules_stages_dialogOnlyWhenNoCardIsFaceDown_restoredDialogStagesShowTheirDialogAgain()
+        public void stagesDialogOnlyWhenNoCardIsFaceDownRestoredDialogStagesShowTheirDialogAgain()
         {
             SavedGame twoDown = nearlyCollected();
             twoDown.foundations[0] = suit("S", 11);
