@@ -86,9 +86,9 @@ namespace GoogleMobileAds.Api
 
         public string adUnitId { get; private set; }
 
-        public bool isLoaded { get; private set; }
+        protected bool isLoaded { get; private set; }
 
-        public bool isDestroyed { get; private set; }
+        private bool isDestroyed { get; set; }
 
         public void LoadAd(AdRequest request)
         {

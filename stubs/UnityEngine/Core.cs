@@ -587,11 +587,6 @@ namespace UnityEngine
         /// </summary>
         public static event Action<float> onFrame;
 
-        /// <summary>
-        /// Exceptions thrown by the game's callbacks: logged and counted, and the frame goes on, as in Unity.
-        /// </summary>
-        public static int exceptionCount { get; private set; }
-
         public static IEnumerable<GameObject> roots { get { return objects.Where(gameObject => gameObject.m_transform.m_parent == null); } }
 
         /// <summary>
@@ -674,7 +669,7 @@ namespace UnityEngine
             }
             catch (Exception exception)
             {
-                exceptionCount++;
+                // As in Unity, an exception in the game's code is logged and the frame goes on.
                 Debug.LogException(exception is TargetInvocationException && exception.InnerException != null ? exception.InnerException : exception);
             }
         }
