@@ -415,7 +415,7 @@ namespace TalsaTo.Host
             text.Append(name).Append(':');
             foreach (CardView cardView in cards)
             {
-                text.Append(' ').Append(cardView.faceUp ? cardName(cardView.model) : "##");
+                text.Append(' ').Append(cardText(cardView));
             }
             text.AppendLine();
         }
@@ -440,10 +440,10 @@ namespace TalsaTo.Host
                     text.AppendLine(halo.transform.parent.name);
                     continue;
                 }
-                text.Append(cardName(cardView.model));
+                text.Append(cardText(cardView));
                 foreach (CardView onIt in cardView.GetComponentsInChildren<CardView>().Skip(1).Where(card => !card.isForHint))
                 {
-                    text.Append(' ').Append(cardName(onIt.model));
+                    text.Append(' ').Append(cardText(onIt));
                 }
                 text.AppendLine();
             }
@@ -453,6 +453,14 @@ namespace TalsaTo.Host
         {
             string label = button.GetComponentsInChildren<Text>()[0].text;
             return "[" + label + (button.interactable ? "]" : " (disabled)]");
+        }
+
+        /// <summary>
+        /// A face-up card by rank and suit; a face-down one masked.
+        /// </summary>
+        private static string cardText(CardView cardView)
+        {
+            return cardView.faceUp ? cardName(cardView.model) : "##";
         }
 
         public static string cardName(CardModel cardModel)

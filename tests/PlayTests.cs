@@ -289,7 +289,7 @@ namespace TalsaTo.Tests
         {
             List<string> commands = new[] { "hint" }.Concat(repeat("wait 0.1", 40)).Concat(new[] { "hint", "tap t3", "wait 3" }).ToList();
             HostRun run = play(hintBoard("5h 3h"), commands.ToArray());
-            Assert.Equal(new[] { "QH", "2H", "3H" }, hints(run, 42));
+            Assert.Equal(new[] { "QH", "2H", "##" }, hints(run, 42));
             Assert.Contains("Hint halo around QH", run.screen(42).text);
             Assert.DoesNotContain("Hint halo", run.screen(43).text);
             Assert.DoesNotContain("Hint halo", run.last.text);
