@@ -111,9 +111,9 @@ namespace UnityEngine.EventSystems
         private static PointerEventData m_pointer;
 
         /// <summary>
-        /// The graphics under a screen position, the one drawn on top first. Only active, enabled raycast targets count.
+        /// The graphic drawn on top at a screen position, if any. Only active, enabled raycast targets count.
         /// </summary>
-        public static List<GameObject> RaycastAll(Vector2 screenPosition)
+        private static GameObject raycast(Vector2 screenPosition)
         {
             Vector2 point = Camera.main.ScreenToWorldPoint(screenPosition);
             List<GameObject> hits = new List<GameObject>();
@@ -121,8 +121,7 @@ namespace UnityEngine.EventSystems
             {
                 collectHits(root.transform, point, hits);
             }
-            hits.Reverse();
-            return hits;
+            return hits.LastOrDefault();
         }
 
         private static void collectHits(Transform transform, Vector2 point, List<GameObject> hits)
@@ -147,7 +146,7 @@ namespace UnityEngine.EventSystems
         public static void pointerDown(Vector2 screenPosition)
         {
             m_pointer = new PointerEventData { position = screenPosition, pressPosition = screenPosition, eligibleForClick = true };
-            GameObject hit = RaycastAll(screenPosition).FirstOrDefault();
+            GameObject hit = raycast(screenPosition);
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(hit, m_pointer, ExecuteEvents.pointerDownHandler);
             m_pointer.pointerPress = pressed != null ? pressed : ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
             m_pointer.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit);
@@ -191,7 +190,7 @@ namespace UnityEngine.EventSystems
             m_pointer = null;
             pointer.position = screenPosition;
             ExecuteEvents.Execute(pointer.pointerPress, pointer, ExecuteEvents.pointerUpHandler);
-            GameObject hit = RaycastAll(screenPosition).FirstOrDefault();
+            GameObject hit = raycast(screenPosition);
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
             if (pointer.pointerPress != null && pointer.pointerPress == clickHandler && pointer.eligibleForClick)
             {

@@ -587,7 +587,7 @@ namespace UnityEngine
         /// </summary>
         public static event Action<float> onFrame;
 
-        public static IEnumerable<GameObject> roots { get { return objects.Where(gameObject => gameObject.m_transform.m_parent == null); } }
+        internal static IEnumerable<GameObject> roots { get { return objects.Where(gameObject => gameObject.m_transform.m_parent == null); } }
 
         /// <summary>
         /// How many actions wait for the next frame.
