@@ -171,11 +171,13 @@ namespace TalsaTo.Host
                 return error;
             }
             m_pressPosition = point;
-            EventSystem.pointerDown(point);
             if (release)
             {
-                Engine.step(FRAME_TIME);
-                EventSystem.pointerUp(point);
+                tapAt(point);
+            }
+            else
+            {
+                EventSystem.pointerDown(point);
             }
             return null;
         }

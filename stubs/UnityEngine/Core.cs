@@ -112,10 +112,6 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
-                if (componentType == typeof(RectTransform) && !(m_transform is RectTransform))
-                {
-                    m_transform.becomeRect(this);
-                }
                 return m_transform;
             }
             Component component = Engine.createComponent(this, componentType);
@@ -334,26 +330,6 @@ namespace UnityEngine
         internal static float divide(float value, float by, float fallback)
         {
             return Math.Abs(by) < 1e-9f ? fallback : value / by;
-        }
-
-        internal void becomeRect(GameObject gameObject)
-        {
-            RectTransform rect = new RectTransform();
-            rect.m_gameObject = gameObject;
-            rect.m_parent = m_parent;
-            rect.m_children = m_children;
-            rect.m_localScale = m_localScale;
-            if (m_parent != null)
-            {
-                m_parent.m_children[m_parent.m_children.IndexOf(this)] = rect;
-            }
-            foreach (Transform child in m_children)
-            {
-                child.m_parent = rect;
-            }
-            gameObject.m_components[gameObject.m_components.IndexOf(this)] = rect;
-            gameObject.m_transform = rect;
-            rect.localPosition = m_localPosition;
         }
     }
 
