@@ -12,14 +12,6 @@ public class AdmobInterstitialItem : InterstitialItem
     : base(provider, priority)
     {
         m_adUnitId = adUnitId;
-        // One InterstitialAd per unit is created up front and reused for each load.
-        m_interstitialAd = new InterstitialAd(m_adUnitId);
-        
-        m_interstitialAd.OnAdLoaded += HandleOnAdLoaded;
-        m_interstitialAd.OnAdFailedToLoad += HandleOnAdFailedToLoad;
-        m_interstitialAd.OnAdOpening += HandleOnAdOpened;
-        m_interstitialAd.OnAdClosed += HandleOnAdClosed;
-        m_interstitialAd.OnAdLeavingApplication += HandleOnAdLeavingApplication;
     }
 
     //---------------- Properties ---------------
@@ -32,6 +24,19 @@ public class AdmobInterstitialItem : InterstitialItem
         // The state becomes loading before the request, keeping it out of LoadingAd's next pick.
         onItemLoad();
         
+        // An InterstitialAd serves one ad only, so each load creates a fresh one in place of the last.
+        if (m_interstitialAd != null)
+        {
+            m_interstitialAd.Destroy();
+        }
+        m_interstitialAd = new InterstitialAd(m_adUnitId);
+        
+        m_interstitialAd.OnAdLoaded += HandleOnAdLoaded;
+        m_interstitialAd.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+        m_interstitialAd.OnAdOpening += HandleOnAdOpened;
+        m_interstitialAd.OnAdClosed += HandleOnAdClosed;
+        m_interstitialAd.OnAdLeavingApplication += HandleOnAdLeavingApplication;
+
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
 
@@ -53,7 +58,10 @@ public class AdmobInterstitialItem : InterstitialItem
     public override void destroy()
     {
         onItemDestroy();
-        m_interstitialAd.Destroy();
+        if (m_interstitialAd != null)
+        {
+            m_interstitialAd.Destroy();
+        }
     }
     
 

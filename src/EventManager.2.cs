@@ -81,44 +81,49 @@ namespace TalsaTo {
         /// </summary>
         public void notify(UInt64 eventId, System.Object data) {
             lock (m_listeners) {
+                // A listener may notify in turn: the nested call leaves the flag set and the queue
+                // to the outermost call, which drains it once no delivery is running.
+                Boolean wasNotifying = m_isNotifying;
                 m_isNotifying = true;
-                // An id with no listeners is not an error. Pending operations are still applied
-                // below.
-                if (m_listeners.ContainsKey(eventId)) {
-                    SortedDictionary<Int32, List<Action<object>>> listeners = m_listeners[eventId];
+                try {
+                    // An id with no listeners is not an error. Pending operations are still applied
+                    // below.
+                    if (m_listeners.ContainsKey(eventId)) {
+                        SortedDictionary<Int32, List<Action<object>>> listeners = m_listeners[eventId];
 
-                    // It's not safe to modify a listener (pointer) here, since the notification is in progress.
-                    // It's safe to add a listener or remove a listener, which modifies m_listeners instead of a listener (pointer).
-                    foreach (List<Action<object>> priority in listeners.Values) {
-                        for (Int32 i = 0; i < priority.Count; i++) {
-                            Action<object> listener = priority[i];
-                            listener(data);
+                        // It's not safe to modify a listener (pointer) here, since the notification is in progress.
+                        // It's safe to add a listener or remove a listener, which modifies m_listeners instead of a listener (pointer).
+                        foreach (List<Action<object>> priority in listeners.Values) {
+                            for (Int32 i = 0; i < priority.Count; i++) {
+                                Action<object> listener = priority[i];
+                                listener(data);
+                            }
                         }
                     }
-                }
+                } finally {
+                    // Restored before draining the queue so that addListener and removeListener run
+                    // directly instead of queueing themselves again; also when a listener throws.
+                    m_isNotifying = wasNotifying;
 
-                // Cleared before draining the queue so that addListener and removeListener run
-                // directly instead of queueing themselves again.
-                m_isNotifying = false;
-
-                // After the notification is done, check pending operations for any changes.
-                while (m_operations.Count > 0) {
-                    Operation operation = m_operations.Dequeue();
-                    switch (operation.type) {
-                        case OperationType.AddListener:
-                            addListener(operation.eventId, operation.listener, operation.priority);
-                            break;
-                        case OperationType.RemoveListenerBySpecificListener:
-                            removeListener(operation.eventId, operation.listener);
-                            break;
-                        case OperationType.RemoveListenerByEventId:
-                            m_listeners.Remove(operation.eventId);
-                            break;
-                        case OperationType.RemoveListenerAll:
-                            m_listeners.Clear();
-                            break;
-                        default:
-                            break;
+                    // After the notification is done, check pending operations for any changes.
+                    while (!wasNotifying && m_operations.Count > 0) {
+                        Operation operation = m_operations.Dequeue();
+                        switch (operation.type) {
+                            case OperationType.AddListener:
+                                addListener(operation.eventId, operation.listener, operation.priority);
+                                break;
+                            case OperationType.RemoveListenerBySpecificListener:
+                                removeListener(operation.eventId, operation.listener);
+                                break;
+                            case OperationType.RemoveListenerByEventId:
+                                m_listeners.Remove(operation.eventId);
+                                break;
+                            case OperationType.RemoveListenerAll:
+                                m_listeners.Clear();
+                                break;
+                            default:
+                                break;
+                        }
                     }
                 }
             }

@@ -57,6 +57,7 @@ namespace TalsaTo
                     EventManager.instance.unregisterListener(m_listeners[index].Key, m_listeners[index].Value);
                 }
             } 
+            m_listeners.Clear();
         }
 
         void registerEvent(ulong eventId, Action<object> registerMethod, int priority = 0)

@@ -113,7 +113,7 @@ namespace TalsaTo {
         protected DragHelper m_dragHelper;
 
         /// <summary>
-        /// Starts true so that handlers whose resolve never sets it still go on to handle.
+        /// Set true on every use so that handlers whose resolve never sets it still go on to handle.
         /// </summary>
         protected bool m_resolved = true;
 
@@ -132,11 +132,12 @@ namespace TalsaTo {
         }
 
         /// <summary>
-        /// The handlers are shared statics, so the card and target must be reset on every use.
+        /// The handlers are shared statics, so the card, target and resolved flag must be reset on every use.
         /// </summary>
         void initialize(InputType inputType, CardView aCardView) {
             m_cardView = aCardView;
             m_targetPosition = null;
+            m_resolved = true;
 
             setInputType(inputType);
         }

@@ -8,7 +8,7 @@ namespace TalsaTo
     /// </summary>
     public abstract class ObjectHavingEvent
     {
-        private ObjectHavingEvent()
+        protected ObjectHavingEvent()
         {
             registerEvents();
         }

@@ -8,7 +8,7 @@ namespace TalsaTo
     /// </summary>
     public abstract class ObjectHavingRigisterEvent
     {
-        private ObjectHavingRigisterEvent()
+        protected ObjectHavingRigisterEvent()
         {
             registerEvents();
         }

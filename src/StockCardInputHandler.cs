@@ -7,7 +7,7 @@ namespace TalsaTo {
         }
 
         /// <summary>
-        /// Always targets the third talon and never sets m_resolved, so it keeps its last value.
+        /// Always targets the third talon and never sets m_resolved, so it stays true from initialize.
         /// </summary>
         protected override void resolve() {
             m_targetPosition = PositionInfo.Position.thirdTalon;

@@ -208,6 +208,19 @@ namespace TalsaTo.Tests
             Assert.Equal("2D", run.screen(3).pile("talon"));
             Assert.Equal(board(run.screen(3)), board(run.screen(4)));
             Assert.Equal(2, moves(run.screen(4)));
+
+            // A card dropped on no pile goes back, also after a tap on a face-down card.
+            InProcess.run(player =>
+            {
+                List<CardView>[] tableau = player.scene.myGameBoardView.tableau;
+                int covered = Array.FindIndex(tableau, pile => pile.Count > 1 && !pile[0].model.faceUp);
+                int dragged = Array.FindIndex(tableau, pile => pile.Count > 0 && pile.Last().model.faceUp);
+                Assert.True(covered >= 0 && dragged >= 0, "the shared game needs a face-down and a face-up tableau card");
+                Vector3 place = tableau[dragged].Last().transform.position;
+                player.execute("tap t" + (covered + 1) + " 1");
+                player.execute("drag t" + (dragged + 1) + " stock");
+                Assert.True((tableau[dragged].Last().transform.position - place).magnitude < 0.001f, "the card did not go back");
+            });
         }
 
         [Fact]

@@ -42,6 +42,34 @@ namespace TalsaTo.Tests
                 events.notify(eventId, null);
                 Assert.Equal(new[] { "second", "late" }, calls);
                 events.unregisterListener(eventId);
+
+                // A listener that notifies in turn: its change still waits for the outer delivery to end.
+                calls.Clear();
+                ulong otherId = EventIdGenerator.generateAnId();
+                Action<object> nesting = data =>
+                {
+                    calls.Add("nesting");
+                    events.registerListener(eventId, last, Constants.FIFTH_EVENT_PRIORITY);
+                    events.notify(otherId, null);
+                };
+                events.registerListener(eventId, nesting, Constants.FIRST_EVENT_PRIORITY);
+                events.notify(eventId, null);
+                Assert.Equal(new[] { "nesting" }, calls);
+                events.unregisterListener(eventId);
+
+                // A listener that throws: the changes made before it are still applied, and later ones at once.
+                calls.Clear();
+                Action<object> failing = data =>
+                {
+                    events.unregisterListener(eventId, last);
+                    throw new InvalidOperationException("listener failed");
+                };
+                events.registerListener(eventId, failing, Constants.FIRST_EVENT_PRIORITY);
+                events.registerListener(eventId, last, Constants.FIFTH_EVENT_PRIORITY);
+                Assert.Throws<InvalidOperationException>(() => events.notify(eventId, null));
+                events.unregisterListener(eventId, failing);
+                events.notify(eventId, null);
+                Assert.Empty(calls);
             });
         }
 

@@ -90,11 +90,14 @@ namespace GoogleMobileAds.Api
 
         private bool isDestroyed { get; set; }
 
+        private bool isUsed { get; set; }
+
         public void LoadAd(AdRequest request)
         {
             Engine.nextFrame(() =>
             {
-                if (isDestroyed)
+                // An interstitial serves one ad: once shown, the object loads no other.
+                if (isDestroyed || isUsed)
                 {
                     return;
                 }
@@ -116,6 +119,7 @@ namespace GoogleMobileAds.Api
 
         protected void open()
         {
+            isUsed = true;
             raise(OnAdOpening, EventArgs.Empty);
         }
 
