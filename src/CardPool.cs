@@ -128,7 +128,7 @@ namespace TalsaTo
                     obj.name = m_cardPanelPrefab.name;
                     // The suffix tells hint copies apart from playable cards with the same prefab
                     // name in the hierarchy.
-                    hintObj.name = m_cardPanelPrefab.name + "_hint";
+                    hintObj.name = m_cardPanelPrefab.name + Constants.POSTFIX_OF_HINT;
                     CardView cardView = obj.GetComponent<CardView>();
                     CardView hintCardView = hintObj.GetComponent<CardView>();
                     // Input is turned off before setUp, so a hint copy never takes part in drag,

@@ -43,7 +43,7 @@ namespace TalsaTo
 		{
 			float showingDialogAnimationTime = TableManager.instance.getClientParamsItem().showingDialogAnimationTime;
             LeanTween.moveY(gameObject, targetPosition.y, showingDialogAnimationTime).setEaseInOutCubic();
-            LeanTween.alpha(m_backgroundRectTransform, 1.0f, showingDialogAnimationTime).setEaseInOutCubic();
+            LeanTween.alpha(m_backgroundRectTransform, Constants.FADE_IN_ALPHA, showingDialogAnimationTime).setEaseInOutCubic();
             myMaskView.gameObject.SetActive(true);
 	        myMaskView.setDialogBase(this);
             onShow();
@@ -62,7 +62,7 @@ namespace TalsaTo
 			
 			float hidingDialogAnimationTime = TableManager.instance.getClientParamsItem().hidingDialogAnimationTime;
             LeanTween.moveY(gameObject, m_originalPosition.y, hidingDialogAnimationTime).setEaseInOutCubic();
-            LeanTween.alpha(m_backgroundRectTransform, 0.0f, hidingDialogAnimationTime).setEaseInOutCubic();
+            LeanTween.alpha(m_backgroundRectTransform, Constants.FADE_OUT_ALPHA, hidingDialogAnimationTime).setEaseInOutCubic();
             LeanTween.delayedCall(hidingDialogAnimationTime, m_onHide);
         }
 

@@ -29,9 +29,9 @@ namespace TalsaTo
         private DealCardAction[] m_dealCardAction;
         private bool m_isDealingCard;
 
-        public PositionPanel[] myFoundations = new PositionPanel[4];
-        public PositionPanel[] myTalon = new PositionPanel[3];
-        public PositionPanel[] myTableau = new PositionPanel[7];
+        public PositionPanel[] myFoundations = new PositionPanel[GameBoardModel.NUMBER_OF_FOUNDATIONS];
+        public PositionPanel[] myTalon = new PositionPanel[GameBoardModel.NUMBER_OF_CARDS_IN_TALON];
+        public PositionPanel[] myTableau = new PositionPanel[GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU];
 
         private TweeningData m_tweeningData = new TweeningData();
         private FindCardViewPredicate m_findCardViewPredicate = new FindCardViewPredicate();
@@ -305,29 +305,28 @@ namespace TalsaTo
 
         protected override void registerEvents()
         {
-            // Every handler is registered with the same argument, 3.
-            registerEvent<EventGameBoardModelReady>(eventGameBoardModelReady, 3);
-            registerEvent<EventMoveCardFromStockToTalon>(eventMoveCardFromStockToTalon, 3);
-            registerEvent<EventMoveCardFromTalonToStock>(eventMoveCardFromTalonToStock, 3);
-            registerEvent<EventNoMatchedPositionFound>(eventNoMatchedPositionFound, 3);
-            registerEvent<EventMoveThirdTalonCardTo>(eventMoveThirdTalonCardTo, 3);
-            registerEvent<EventMoveFoundationCardTo>(eventMoveFoundationCardTo, 3);
-            registerEvent<EventMoveTableauCardTo>(eventMoveTableauCardTo, 3);
-            registerEvent<EventGameBoardResolved>(eventGameBoardResolved, 3);
-            registerEvent<EventMoveCardBack>(eventMoveCardBack, 3);
-            registerEvent<EventCardPositionChanged>(eventCardPositionChanged, 3);
-            registerEvent<EventCardPointerDown>(eventCardPointerDown, 3);
-            registerEvent<EventCardPointerUp>(eventCardPointerUp, 3);
-            registerEvent<EventPopulateOverlappingPosition>(eventPopulateOverlappingPosition, 3);
-            registerEvent<EventUndoFoundationCardFrom>(eventUndoFoundationCardFrom, 3);
-            registerEvent<EventUndoStockCardFrom>(eventUndoStockCardFrom, 3);
-            registerEvent<EventUndoTableauCardFrom>(eventUndoTableauCardFrom, 3);
-            registerEvent<EventUndoTalonCardFromStock>(eventUndoTalonCardFromStock, 3);
-            registerEvent<EventUndoTalonCardFromNonStock>(eventUndoTalonCardFromNonStock, 3);
-            registerEvent<EventPlayHintOfOneOperation>(eventPlayHintOfOneOperation, 3);
-            registerEvent<EventSetTweeningData>(eventSetTweeningData, 3);
-            registerEvent<EventUnsetTweeningData>(eventUnsetTweeningData, 3);
-            registerEvent<EventPlayCollectionOfOneOperation>(eventPlayCollectionOfOneOperation, 3);
+            registerEvent<EventGameBoardModelReady>(eventGameBoardModelReady, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveCardFromStockToTalon>(eventMoveCardFromStockToTalon, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveCardFromTalonToStock>(eventMoveCardFromTalonToStock, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventNoMatchedPositionFound>(eventNoMatchedPositionFound, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveThirdTalonCardTo>(eventMoveThirdTalonCardTo, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveFoundationCardTo>(eventMoveFoundationCardTo, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveTableauCardTo>(eventMoveTableauCardTo, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventGameBoardResolved>(eventGameBoardResolved, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventMoveCardBack>(eventMoveCardBack, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventCardPositionChanged>(eventCardPositionChanged, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventCardPointerDown>(eventCardPointerDown, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventCardPointerUp>(eventCardPointerUp, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventPopulateOverlappingPosition>(eventPopulateOverlappingPosition, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUndoFoundationCardFrom>(eventUndoFoundationCardFrom, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUndoStockCardFrom>(eventUndoStockCardFrom, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUndoTableauCardFrom>(eventUndoTableauCardFrom, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUndoTalonCardFromStock>(eventUndoTalonCardFromStock, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUndoTalonCardFromNonStock>(eventUndoTalonCardFromNonStock, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventPlayHintOfOneOperation>(eventPlayHintOfOneOperation, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventSetTweeningData>(eventSetTweeningData, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventUnsetTweeningData>(eventUnsetTweeningData, Constants.DEFAULT_EVENT_PRIORITY);
+            registerEvent<EventPlayCollectionOfOneOperation>(eventPlayCollectionOfOneOperation, Constants.DEFAULT_EVENT_PRIORITY);
         }
 
         /// <summary>
@@ -347,7 +346,7 @@ namespace TalsaTo
             m_haloView = haloPanelGameObject.GetComponent<HaloView>();
 
             var hintHaloPanelGameObject = Instantiate(haloPanelPrefabGameObject, haloPoolGameObject.transform);
-            hintHaloPanelGameObject.name = haloPanelPrefabGameObject.name + "_hint";
+            hintHaloPanelGameObject.name = haloPanelPrefabGameObject.name + Constants.POSTFIX_OF_HINT;
             hintHaloPanelGameObject.transform.SetAsLastSibling();
             m_hintHaloView = hintHaloPanelGameObject.GetComponent<HaloView>();
             m_hintHaloView.setColorForHint();
@@ -355,8 +354,8 @@ namespace TalsaTo
 
         private void initializeCardViewVariables()
         {
-            m_foundations = new List<CardView>[4];
-            for (int i = 0; i < 4; ++i)
+            m_foundations = new List<CardView>[GameBoardModel.NUMBER_OF_FOUNDATIONS];
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_FOUNDATIONS; ++i)
             {
                 m_foundations[i] = new List<CardView>();
             }
@@ -364,8 +363,8 @@ namespace TalsaTo
             m_talon = new List<CardView>();
             m_stock = new List<CardView>();
 
-            m_tableau = new List<CardView>[7];
-            for (int i = 0; i < 7; ++i)
+            m_tableau = new List<CardView>[GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU];
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU; ++i)
             {
                 m_tableau[i] = new List<CardView>();
             }
@@ -373,7 +372,7 @@ namespace TalsaTo
 
         private void resetCardViewVariables()
         {
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_FOUNDATIONS; ++i)
             {
                 m_foundations[i].Clear();
             }
@@ -381,7 +380,7 @@ namespace TalsaTo
             m_talon.Clear();
             m_stock.Clear();
 
-            for (int i = 0; i < 7; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU; ++i)
             {
                 m_tableau[i].Clear();
             }
@@ -389,21 +388,21 @@ namespace TalsaTo
 
         private void initializePositionInfo()
         {
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_FOUNDATIONS; ++i)
             {
                 myFoundations[i].GetComponent<PositionInfo>().position = (PositionInfo.Position)i;
             }
 
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_CARDS_IN_TALON; ++i)
             {
                 // The Position enum is assumed to order foundations 0 to 3, talon slots 4 to 6,
                 // and tableau from 8. The stock is set by name instead.
-                myTalon[i].GetComponent<PositionInfo>().position = (PositionInfo.Position)(4 + i);
+                myTalon[i].GetComponent<PositionInfo>().position = PositionInfo.Position.firstTalon + i;
             }
 
-            for (int i = 0; i < 7; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU; ++i)
             {
-                myTableau[i].GetComponent<PositionInfo>().position = (PositionInfo.Position)(8 + i);
+                myTableau[i].GetComponent<PositionInfo>().position = PositionInfo.Position.firstPileInTableau + i;
             }
 
             myStock.GetComponent<PositionInfo>().position = PositionInfo.Position.stock;
@@ -435,7 +434,7 @@ namespace TalsaTo
 
             // Foundations
             var foundations = m_model.foundations;
-            for (int foundationIndex = 0; foundationIndex < 4; ++foundationIndex)
+            for (int foundationIndex = 0; foundationIndex < GameBoardModel.NUMBER_OF_FOUNDATIONS; ++foundationIndex)
             {
                 var foundation = foundations[foundationIndex];
 
@@ -459,7 +458,7 @@ namespace TalsaTo
             var tableau = m_model.tableau;
             var deltaYForFacedDownCard = SingletonBase<Utils>.instance.cardPool.cardTheme.intervalBetweenFacedDownCards;
             var deltaYForFacedUpCard = SingletonBase<Utils>.instance.cardPool.cardTheme.intervalBetweenFacedUpCards;
-            for (int tableauIndex = 0; tableauIndex < 7; ++tableauIndex)
+            for (int tableauIndex = 0; tableauIndex < GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU; ++tableauIndex)
             {
                 var oneTableau = tableau[tableauIndex];
 
@@ -487,7 +486,7 @@ namespace TalsaTo
                     var card = oneTableau[cardIndex];
 
                     var cardView = SingletonBase<Utils>.instance.cardPool.getCardView(card);
-                    cardView.setPosition((PositionInfo.Position)(8 + tableauIndex));
+                    cardView.setPosition(PositionInfo.Position.firstPileInTableau + tableauIndex);
                     cardView.setUpFaceUp(false);
                     HelperFunctions.attachCard(cardView, myCardDeal);
                     if (cardIndex == 0)
@@ -511,7 +510,7 @@ namespace TalsaTo
             // Only the last three talon cards get their own slots. Older ones stack in firstTalon.
             // With a 5-card talon, cards 0 and 1 go to firstTalon and cards 2 to 4 go to slots 4
             // to 6.
-            for (int cardIndex = 0; cardIndex < talon.Count - 3; ++cardIndex)
+            for (int cardIndex = 0; cardIndex < talon.Count - GameBoardModel.NUMBER_OF_CARDS_IN_TALON; ++cardIndex)
             {
                 var card = talon[cardIndex];
 
@@ -523,7 +522,7 @@ namespace TalsaTo
 
                 m_talon.Add(cardView);
             }
-            for (int cardIndex = talon.Count - 3; cardIndex < talon.Count; ++cardIndex)
+            for (int cardIndex = talon.Count - GameBoardModel.NUMBER_OF_CARDS_IN_TALON; cardIndex < talon.Count; ++cardIndex)
             {
                 // When the talon has fewer than 3 cards, the start index is negative, so those
                 // slots are skipped. With 2 cards, only talonIndex 1 and 2 are filled.
@@ -537,8 +536,8 @@ namespace TalsaTo
                 var cardView = SingletonBase<Utils>.instance.cardPool.getCardView(card);
                 // The last three cards fill slots 0 to 2 in order, so the top card always lands in
                 // thirdTalon.
-                var talonIndex = cardIndex - (talon.Count - 3);
-                cardView.setPosition((PositionInfo.Position)(4 + talonIndex));
+                var talonIndex = cardIndex - (talon.Count - GameBoardModel.NUMBER_OF_CARDS_IN_TALON);
+                cardView.setPosition(PositionInfo.Position.firstTalon + talonIndex);
                 cardView.setUpFaceUp(false);
                 HelperFunctions.attachCard(cardView, myCardDeal);
                 dealCardDataList.Add(new DealCardData(cardView, myTalon[talonIndex], 0));
@@ -843,7 +842,7 @@ namespace TalsaTo
         private void validateGameBoard()
         {
             // Foundations
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_FOUNDATIONS; ++i)
             {
                 var cardViewList = m_foundations[i];
                 var cardModelList = m_model.foundations[i];
@@ -876,13 +875,13 @@ namespace TalsaTo
                 // This counts from the end: the top card gets 1 and maps to thirdTalon. Any card 3
                 // or more deep is clamped into firstTalon. This mirrors how setUp places the
                 // talon.
-                var talon = m_talon.Count - i;
-                if (talon > 3)
+                var depthFromTop = m_talon.Count - i;
+                if (depthFromTop > GameBoardModel.NUMBER_OF_CARDS_IN_TALON)
                 {
-                    talon = 3;
+                    depthFromTop = GameBoardModel.NUMBER_OF_CARDS_IN_TALON;
                 }
 
-                var position = PositionInfo.Position.firstTalon + 3 - talon;
+                var position = PositionInfo.Position.firstTalon + GameBoardModel.NUMBER_OF_CARDS_IN_TALON - depthFromTop;
 
                 m_validatePosition(cardView, position);
                 m_validateCardDraggerAndPointerDownUp(cardView);
@@ -900,7 +899,7 @@ namespace TalsaTo
             }
 
             // Tableau
-            for (int i = 0; i < 7; ++i)
+            for (int i = 0; i < GameBoardModel.NUMBER_OF_CARD_PILES_IN_TABLEAU; ++i)
             {
                 var cardViewList = m_tableau[i];
                 var cardModelList = m_model.tableau[i];
@@ -911,7 +910,7 @@ namespace TalsaTo
                     var cardView = cardViewList[j];
                     var cardModel = cardModelList[j];
 
-                    var position = (PositionInfo.Position)(8 + i);
+                    var position = PositionInfo.Position.firstPileInTableau + i;
 
                     if (faceUp == true)
                     {

@@ -23,10 +23,10 @@ namespace TalsaTo {
     }
 
     protected override void registerEvents() {
-      registerEvent<EventShowBanner>(eventShowBanner, 3);
-      registerEvent<EventShowGamePauseDialog>(eventShowGamePauseDialog, 3);
-      registerEvent<EventShowGameEndDialog>(eventShowGameEndView, 3);
-      registerEvent<EventShowCardCollectionDialog>(eventShowCardCollectionView, 3);
+      registerEvent<EventShowBanner>(eventShowBanner, Constants.DEFAULT_EVENT_PRIORITY);
+      registerEvent<EventShowGamePauseDialog>(eventShowGamePauseDialog, Constants.DEFAULT_EVENT_PRIORITY);
+      registerEvent<EventShowGameEndDialog>(eventShowGameEndView, Constants.DEFAULT_EVENT_PRIORITY);
+      registerEvent<EventShowCardCollectionDialog>(eventShowCardCollectionView, Constants.DEFAULT_EVENT_PRIORITY);
     }
 
     private void eventShowBanner(EventShowBanner anEvent) {

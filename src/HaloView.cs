@@ -45,7 +45,7 @@ namespace TalsaTo {
       m_rectTransform.localPosition = new Vector2(rect.xMin - m_xPadding, rect.yMax + m_yPadding);
       m_rectTransform.sizeDelta = new Vector2(rect.width + 2.0f * m_xPadding, rect.height + 2.0f * m_yPadding);
 
-      LTDescr fadeInResult = LeanTween.alpha(m_rectTransform, 1, m_fadeInInterval);
+      LTDescr fadeInResult = LeanTween.alpha(m_rectTransform, Constants.FADE_IN_ALPHA, m_fadeInInterval);
       if(onCompleted != null) {
         fadeInResult.setOnComplete(onCompleted);
       }
@@ -57,7 +57,7 @@ namespace TalsaTo {
       m_fadeOutCallback.setOnCompleted(onCompleted);
       // The duration scales with the current alpha, so a glow that is half faded in fades out in
       // half the configured interval.
-      LTDescr fadeOutResult = LeanTween.alpha(m_rectTransform, 0, m_image.color.a * m_fadeOutInterval);
+      LTDescr fadeOutResult = LeanTween.alpha(m_rectTransform, Constants.FADE_OUT_ALPHA, m_image.color.a * m_fadeOutInterval);
       fadeOutResult.setOnComplete(m_fadeOutCallback.result);
     }
 

@@ -80,7 +80,7 @@ namespace TalsaTo
                 return m_gameBoardView;
             }
 
-            GameObject gameBoardViewGameObject = GameObject.FindGameObjectWithTag("GameBoard");
+            GameObject gameBoardViewGameObject = GameObject.FindGameObjectWithTag(Constants.TAG_GAME_BOARD);
             m_gameBoardView = gameBoardViewGameObject.GetComponent<GameBoardView>();
 
             return m_gameBoardView;
@@ -88,12 +88,12 @@ namespace TalsaTo
 
         public static GameObject getCardPoolGameObject()
         {
-            return getGameObject("CardPool");
+            return getGameObject(Constants.TAG_CARD_POOL);
         }
 
         public static GameObject getHaloPoolGameObject()
         {
-            return getGameObject("HaloPool");
+            return getGameObject(Constants.TAG_HALO_POOL);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace TalsaTo {
 
         public sealed override CardModel lastCardModel {
             get {
-                int maxCardsInOneTalon = 3;
+                int maxCardsInOneTalon = GameBoardModel.NUMBER_OF_CARDS_IN_TALON;
                 // The slot with index k shows the card at Count - (3 - k); for example with 5
                 // cards, index 0 gets the card at 2 and index 2 the card at 4. It is null when too
                 // few cards are left.
