@@ -17,10 +17,9 @@ namespace TalsaTo
         }
 
         /// <summary>
-        /// Hides the base acquire. It fills all four slots so that a pooled instance carries only
-        /// the new values.
+        /// Fills all four slots so that a pooled instance carries only the new values.
         /// </summary>
-        public static new DerivedClass acquire(FirstObject firstObject, SecondObject secondObject, ThirdObject thirdObject, FourthObject fourthObject)
+        public static DerivedClass acquire(FirstObject firstObject, SecondObject secondObject, ThirdObject thirdObject, FourthObject fourthObject)
         {
             DerivedClass eventFourObjects = EventBase<DerivedClass>.acquireEvent();
             eventFourObjects.initialize(firstObject, secondObject, thirdObject, fourthObject);

@@ -16,10 +16,9 @@ namespace TalsaTo
         }
 
         /// <summary>
-        /// Hides the base acquire. It takes an event from EventBase and fills all three slots
-        /// before returning it.
+        /// Takes an event from EventBase and fills all three slots before returning it.
         /// </summary>
-        public static new DerivedClass acquire(FirstObject firstObject, SecondObject secondObject, ThirdObject thirdObject)
+        public static DerivedClass acquire(FirstObject firstObject, SecondObject secondObject, ThirdObject thirdObject)
         {
             DerivedClass eventThreeObjects = EventBase<DerivedClass>.acquireEvent();
             eventThreeObjects.initialize(firstObject, secondObject, thirdObject);

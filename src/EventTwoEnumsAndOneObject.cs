@@ -18,10 +18,10 @@ namespace TalsaTo
         }
 
         /// <summary>
-        /// Hides EventThreeObjects.acquire so that callers pass plain enum values, not EventData
+        /// Overloads EventThreeObjects.acquire so that callers pass plain enum values, not EventData
         /// wrappers.
         /// </summary>
-        public static new DerivedClass acquire(FirstEnum firstEnum, SecondEnum secondEnum, OneObject oneObject)
+        public static DerivedClass acquire(FirstEnum firstEnum, SecondEnum secondEnum, OneObject oneObject)
         {
             DerivedClass eventTwoEnumsAndOneObject = EventBase<DerivedClass>.acquireEvent();
             eventTwoEnumsAndOneObject.initialize(firstEnum, secondEnum, oneObject);

@@ -19,10 +19,10 @@ namespace TalsaTo
         }
 
         /// <summary>
-        /// Hides EventFourObjects.acquire. A null oneNullable is stored as is, which lets "not
+        /// Overloads EventFourObjects.acquire. A null oneNullable is stored as is, which lets "not
         /// given" differ from false.
         /// </summary>
-        public static new DerivedClass acquire(FirstEnum firstEnum, SecondEnum secondEnum, OneObject oneObject, OneNullable? oneNullable)
+        public static DerivedClass acquire(FirstEnum firstEnum, SecondEnum secondEnum, OneObject oneObject, OneNullable? oneNullable)
         {
             DerivedClass eventTwoEnumsAndOneObjectAndOneNullable = EventBase<DerivedClass>.acquireEvent();
             eventTwoEnumsAndOneObjectAndOneNullable.initialize(firstEnum, secondEnum, oneObject, oneNullable);
