@@ -231,16 +231,16 @@ namespace TalsaTo {
 
         public const string FORMAT_0088 = "({0}) should be in the tableau, however it's not.";
 
-        public const string FORMAT_0089 = "the first card index ({0}) should be less than the count of the card view list ({1}).";
-
         /// <summary>
         /// Two arguments: the index, then the list count.
         /// </summary>
-        public const string FORMAT_0090 = "the length of the card view list ({0}) should be greater than or equal to the number of card views ({1}) to be moved at the position ({2})";
+        public const string FORMAT_0089 = "the first card index ({0}) should be less than the count of the card view list ({1}).";
 
         /// <summary>
         /// Three arguments: the list length, the count to move, then the position.
         /// </summary>
+        public const string FORMAT_0090 = "the length of the card view list ({0}) should be greater than or equal to the number of card views ({1}) to be moved at the position ({2})";
+
         public const string FORMAT_0091 = "incorrect to ({0}) position when the undo button is clicked.";
 
         public const string FORMAT_0092 = "incorrect stage ({0}).";

@@ -159,7 +159,7 @@ namespace TalsaTo
             }
             else
             {
-                // Builds a face-down ghost copy of each card from the hinted card to the bottom of
+                // Builds a ghost copy of each card from the hinted card to the bottom of
                 // the pile. Each copy is chained under the previous one at face-up spacing to
                 // mirror the real run.
                 int index = cardViewList.IndexOf(cardView);

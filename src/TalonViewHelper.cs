@@ -98,8 +98,9 @@ namespace TalsaTo
         }
 
         /// <summary>
-        /// The slot with index m_index shows the card that is TALON_CARD_COUNT - m_index from the
-        /// end of the talon. It returns null when the talon is too short to reach this slot.
+        /// The slot with index m_index shows the card that is
+        /// GameBoardModel.NUMBER_OF_CARDS_IN_TALON - m_index from the end of the talon. It returns
+        /// null when the talon is too short to reach this slot.
         /// </summary>
         public sealed override CardView lastCardView
         {
@@ -145,7 +146,7 @@ namespace TalsaTo
             }
             else
             {
-                // Shows a single face-down ghost copy of the card on top of it and lets the shared
+                // Shows a single ghost copy of the card on top of it and lets the shared
                 // tableau hint callback finish the sequence.
                 CardView hintCardView = Utils.instance.cardPool.getHintCardView(cardView.model);
                 GameBoardManager.instance.hintHelper.setHintCardViewList(hintCardView);
@@ -168,8 +169,8 @@ namespace TalsaTo
             for (int i = 0; i < cardViewList.Count; ++i)
             {
                 CardView cardView = cardViewList[i];
-                // Every card except the last TALON_CARD_COUNT goes to slot 0. For example, with 5
-                // cards and a count of 3, the slots are 0,0,0,1,2.
+                // Every card except the last GameBoardModel.NUMBER_OF_CARDS_IN_TALON goes to slot 0.
+                // For example, with 5 cards and a count of 3, the slots are 0,0,0,1,2.
                 int index = Mathf.Max(0, i - cardViewList.Count + GameBoardModel.NUMBER_OF_CARDS_IN_TALON);
                 cardView.setPosition(PositionInfo.Position.firstTalon + index);
                 HelperFunctions.moveCard(
