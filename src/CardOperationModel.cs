@@ -85,8 +85,6 @@ namespace TalsaTo
         {
             get
             {
-                bool isDefined = true;
-
                 if (PositionInfo.isPositionInTalon(m_from))
                 {
                     if (PositionInfo.isPositionInTableau(m_to))
@@ -105,7 +103,7 @@ namespace TalsaTo
                         score += SCORE_FROM_TABLEAU_TO_FOUNDATION;
                     // Only an explicit true counts; false and null both add nothing.
                     if ((m_flipOver != null)
-                        && ((bool)m_flipOver == isDefined))
+                        && ((bool)m_flipOver == true))
                         score += SCORE_TURN_TABLEAU_CARD_OVER;
 
                     return score;

@@ -226,13 +226,13 @@ namespace TalsaTo
 				return;
 			}
 			
-			Sprite circleSprite = Resources.Load<Sprite>(imagePath);
+			Sprite sprite = Resources.Load<Sprite>(imagePath);
 			
-			if (circleSprite == null) {
+			if (sprite == null) {
 				return;
 			}
 			
-			anImage.sprite = circleSprite;
+			anImage.sprite = sprite;
 		}
 		
 		private void setUpImage (Image anImage, string imagePath, Color color, string whichImage)

@@ -93,9 +93,9 @@ namespace TalsaTo {
 
                         // It's not safe to modify a listener (pointer) here, since the notification is in progress.
                         // It's safe to add a listener or remove a listener, which modifies m_listeners instead of a listener (pointer).
-                        foreach (List<Action<object>> priority in listeners.Values) {
-                            for (Int32 i = 0; i < priority.Count; i++) {
-                                Action<object> listener = priority[i];
+                        foreach (List<Action<object>> listenersOfPriority in listeners.Values) {
+                            for (Int32 i = 0; i < listenersOfPriority.Count; i++) {
+                                Action<object> listener = listenersOfPriority[i];
                                 listener(data);
                             }
                         }

@@ -37,10 +37,7 @@ namespace TalsaTo {
             }
         }
 
-        /// <summary>
-        /// Named firstBool although it reads slot 1, the second object.
-        /// </summary>
-        protected Boolean firstBool {
+        protected Boolean oneBool {
             get {
                 return secondObject.data;
             }

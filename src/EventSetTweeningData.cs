@@ -17,7 +17,7 @@ namespace TalsaTo {
 
         public bool isUndoing {
             get {
-                return firstBool;
+                return oneBool;
             }
         }
     }

@@ -255,7 +255,7 @@ namespace TalsaTo
             this.registerEvent<EventMoveTableauCardToCompleted>(eventMoveTableauCardToCompleted);
             this.registerEvent<EventUndoButtonClicked>(eventUndoButtonClicked);
             this.registerEvent<EventHintButtonClicked>(eventHintButtonClicked);
-            this.registerEvent<EventHintOperationCompleted>(eventPlayHintOfOneOperationCompleted);
+            this.registerEvent<EventHintOperationCompleted>(eventHintOperationCompleted);
             this.registerEvent<EventGameBoardResolved>(eventGameBoardResolved);
             this.registerEvent<EventCollectCardAutomatically>(eventCollectCardAutomatically);
             this.registerEvent<EventCollectionOperationCompleted>(eventCollectionOperationCompleted);
@@ -311,7 +311,7 @@ namespace TalsaTo
             m_hintHelper.hint();
         }
 
-        private void eventPlayHintOfOneOperationCompleted(EventHintOperationCompleted anEvent)
+        private void eventHintOperationCompleted(EventHintOperationCompleted anEvent)
         {
             // Waits the configured interval between hint steps before the next one plays.
             LeanTween.delayedCall(SingletonBase<TableManager>.instance.getClientParamsItem().hintOperationsInterval, m_playHint);

@@ -308,8 +308,8 @@ namespace TalsaTo
 
             for (int i = 0; i < m_talon.Count; ++i)
             {
-                CardModel cardModel1 = m_talon[i];
-                cardModel1.flipOver();
+                CardModel talonCardModel = m_talon[i];
+                talonCardModel.flipOver();
             }
 
             notify<EventUndoTalonCardFromStock>(EventUndoTalonCardFromStock.acquire(from, to, cardModel, flipOver));

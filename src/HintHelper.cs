@@ -38,10 +38,8 @@ namespace TalsaTo {
             collectOperations(foundationModelLists);
             // False asks for the stock-card handler (stock to third talon), true for the
             // stock-panel handler (talon back to stock).
-            const bool isPanel = false; //for stock
-            collectOperations(isPanel);
-            const bool isPanel2 = true;
-            collectOperations(isPanel2);
+            collectOperations(false);
+            collectOperations(true);
 
             // Set before playHint so that an empty queue can clear it again at once.
             m_hinting = true;

@@ -23,24 +23,24 @@ namespace TalsaTo {
       }
       string tmpText = null;
       try {
-        I18n.I18nEnum _I18nEnum = HelperFunctions.toEnum<I18n.I18nEnum>(myI18nEnum);
-        I18n.I18nItem _I18nItem = SingletonBase<TableManager>.instance.i18n.getItemByEnum(_I18nEnum);
+        I18n.I18nEnum i18nEnum = HelperFunctions.toEnum<I18n.I18nEnum>(myI18nEnum);
+        I18n.I18nItem i18nItem = SingletonBase<TableManager>.instance.i18n.getItemByEnum(i18nEnum);
         switch (SingletonBase<I18nManager>.instance.getLanguage()) {
           case SystemLanguage.English:
-            tmpText = _I18nItem.english;
+            tmpText = i18nItem.english;
             break;
           case SystemLanguage.ChineseSimplified:
-            tmpText = _I18nItem.chineseSimplified;
+            tmpText = i18nItem.chineseSimplified;
             break;
           case SystemLanguage.ChineseTraditional:
-            tmpText = _I18nItem.chineseTraditional;
+            tmpText = i18nItem.chineseTraditional;
             break;
           case SystemLanguage.Italian:
-            tmpText = _I18nItem.italian;
+            tmpText = i18nItem.italian;
             break;
           // Languages other than the four listed show English.
           default:
-            tmpText = _I18nItem.english;
+            tmpText = i18nItem.english;
             break;
         }
       }

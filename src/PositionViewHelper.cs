@@ -97,13 +97,13 @@ namespace TalsaTo
             SingletonBase<GameBoardManager>.instance.hintHelper.setHintCardViewList(hintCardView);
 
             hintCardView.setUpFaceUp(false);
-            // The hint copy is face down and attached over the real card, so the halo and the move
+            // The hint copy is attached over the real card, so the halo and the move
             // start from the card's current spot.
             HelperFunctions.attachCard(hintCardView, cardView);
-            Rect rectTransform = getHaloRect(cardView);
+            Rect haloRect = getHaloRect(cardView);
             
             m_hintToFoundationCallback.setData(hintCardView, positionViewHelper.positionPanel);
-            m_gameBoardView.hintHaloView.fadeIn(hintCardView.transform, rectTransform, m_hintToFoundationCallback.result);
+            m_gameBoardView.hintHaloView.fadeIn(hintCardView.transform, haloRect, m_hintToFoundationCallback.result);
         }
 
         /// <summary>

@@ -19,8 +19,7 @@ namespace TalsaTo
         {
             GameObject gameObject = new GameObject(typeof(T).Name);
             gameObject.transform.parent = parent.transform;
-            T aT = gameObject.AddComponent<T>();
-            return aT;
+            return gameObject.AddComponent<T>();
         }
 
         protected virtual void Awake()

@@ -95,10 +95,10 @@ namespace TalsaTo
             hintCardView.setUpFaceUp(false);
             HelperFunctions.attachCard(hintCardView, m_gameBoardView.myStock);
             // The base rect is used here because this class's own override returns Rect.zero.
-            Rect rectTransform = base.getHaloRect(hintCardView);
+            Rect haloRect = base.getHaloRect(hintCardView);
 
             m_hintCallback.setHintCardView(hintCardView);
-            m_gameBoardView.hintHaloView.fadeIn(hintCardView.transform, rectTransform, m_hintCallback.result);
+            m_gameBoardView.hintHaloView.fadeIn(hintCardView.transform, haloRect, m_hintCallback.result);
         }
 
         private class HintCallback : HintCallbackBase

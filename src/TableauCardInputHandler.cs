@@ -12,16 +12,16 @@ namespace TalsaTo {
 
             public override PositionInfo.Position? resolveTargetPosition(List<PositionInfo.Position> matchedFoundations, List<PositionInfo.Position> matchedTableau) {
                 PositionInfo.Position from = m_handler.cardView.positionInfo.position;
-                List<CardModel> cardModelListOfTalon = SingletonBase<GameBoardManager>.instance.getCardModelListAt(from);
+                List<CardModel> cardModelListOfTableau = SingletonBase<GameBoardManager>.instance.getCardModelListAt(from);
                 CardView cardView = m_handler.cardView;
                 // True when the card is the last one of its pile, the only case where it may go to
                 // a foundation.
-                bool isCardModelListEmpty = (cardModelListOfTalon[cardModelListOfTalon.Count - 1] == cardView.model);
+                bool isLastCardOfPile = (cardModelListOfTableau[cardModelListOfTableau.Count - 1] == cardView.model);
 
                 PositionInfo.Position? targetPosition = null;
                 // A card with cards on top of it skips foundations and may only move with its run
                 // to a tableau pile.
-                if (matchedFoundations.Count > 0 && isCardModelListEmpty) {
+                if (matchedFoundations.Count > 0 && isLastCardOfPile) {
                     targetPosition = matchedFoundations[0];
                 } else if (matchedTableau.Count > 0) {
                     targetPosition = matchedTableau[SingletonBase<Utils>.instance.getNextRandom(matchedTableau.Count)];
@@ -40,15 +40,15 @@ namespace TalsaTo {
 
             public override PositionInfo.Position? resolveTargetPosition(List<PositionInfo.Position> matchedFoundations, List<PositionInfo.Position> matchedTableau) {
                 PositionInfo.Position from = m_handler.cardView.positionInfo.position;
-                List<CardModel> cardModelListOfTalon = SingletonBase<GameBoardManager>.instance.getCardModelListAt(from);
+                List<CardModel> cardModelListOfTableau = SingletonBase<GameBoardManager>.instance.getCardModelListAt(from);
                 CardView cardView = m_handler.cardView;
-                bool isCardModelListEmpty = (cardModelListOfTalon[cardModelListOfTalon.Count - 1] == cardView.model);
+                bool isLastCardOfPile = (cardModelListOfTableau[cardModelListOfTableau.Count - 1] == cardView.model);
 
                 List<List<PositionInfo.Position>> positionInfoLists = new List<List<PositionInfo.Position>> { matchedFoundations };
                 PositionInfo.Position? maxArePosition;
                 // An overlapped foundation is used only for the last card; otherwise the tableau
                 // piles decide.
-                if ((maxArePosition = getPositionHavingMaxOverlappingArea(positionInfoLists)) != null && isCardModelListEmpty) {
+                if ((maxArePosition = getPositionHavingMaxOverlappingArea(positionInfoLists)) != null && isLastCardOfPile) {
                     return maxArePosition;
                 }
 
