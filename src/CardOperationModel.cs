@@ -93,8 +93,7 @@ namespace TalsaTo
                         return SCORE_FROM_TALON_TO_FOUNDATION;
                 }
 
-                // A tableau source always returns here, so later checks only see foundation or
-                // stock sources.
+                // A tableau source always returns here.
                 if (PositionInfo.isPositionInTableau(m_from))
                 {
                     int score = SCORE_ZERO;

@@ -7,8 +7,7 @@ namespace TalsaTo
 {
     /// <summary>
     /// Holds the solitaire board: four foundations, the talon, the stock, seven tableau piles, the
-    /// undo history and the current stage. Every move goes through moveCard so that it marks the
-    /// board dirty.
+    /// undo history and the current stage. Every move marks the board dirty.
     /// </summary>
     public class GameBoardModel : BaseModelHavingNotifyEvent
     {

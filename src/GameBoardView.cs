@@ -887,7 +887,7 @@ namespace TalsaTo
                 m_validateCardDraggerAndPointerDownUp(cardView);
             }
 
-            // _Stock
+            // Stock
             for (int i = 0; i < m_stock.Count; ++i)
             {
                 var cardView = m_stock[i];
