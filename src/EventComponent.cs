@@ -38,8 +38,8 @@ namespace TalsaTo
             // Must come before reading m_id, or the static field could still hold its default
             // value.
             ensureEventIdInitialization<AnEvent>();
-            FieldInfo info1 = typeof(EventBase<AnEvent>).GetField("m_id", BindingFlags.NonPublic | BindingFlags.Static);
-            ulong eventId = Convert.ToUInt64(info1.GetValue(null));
+            FieldInfo idField = typeof(EventBase<AnEvent>).GetField("m_id", BindingFlags.NonPublic | BindingFlags.Static);
+            ulong eventId = Convert.ToUInt64(idField.GetValue(null));
 
             registerEvent(eventId, castedRegisterMethod, priority);
         }
@@ -78,8 +78,8 @@ namespace TalsaTo
             where AnEvent : EventBase<AnEvent>, new()
         {
             ensureEventIdInitialization<AnEvent>();
-            FieldInfo info1 = typeof(EventBase<AnEvent>).GetField("m_id", BindingFlags.NonPublic | BindingFlags.Static);
-            ulong eventId = Convert.ToUInt64(info1.GetValue(null));
+            FieldInfo idField = typeof(EventBase<AnEvent>).GetField("m_id", BindingFlags.NonPublic | BindingFlags.Static);
+            ulong eventId = Convert.ToUInt64(idField.GetValue(null));
             EventManager.instance.notify(eventId, anEvent);
 
             // Released only after every listener has run. Listeners must not keep the event object
